@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[System.Serializable]
+public class Fps : MonoBehaviour {	
+	public 	float updateInterval;
+	public	Text tekst;
+	private	float accum,timeleft;
+	private	int frames;
+	
+	public Fps() {
+		updateInterval=0.5f;
+	}	
+	
+	public void Start () => timeleft = updateInterval;
+
+	public void Update () {	
+		timeleft -= Time.deltaTime;		
+		// Averages per-frame rate scaled by timeScale; a zero deltaTime would divide by zero.
+		accum += Time.timeScale/Time.deltaTime;	++frames;		
+		if( timeleft <= 0.0 )
+		{
+			// Shows the average every updateInterval seconds with two decimals.
+			tekst.text=string.Empty+(accum/frames).ToString("f2");
+			timeleft = updateInterval;
+			accum = 0;
+			frames = 0;
+		}
+	}
+}

@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+public class Miasto : MonoBehaviour
+{
+    public virtual void Start()
+    {
+        // Colliders must exist before SiatkaMiasta, whose OverlapBox and Raycast only find pieces
+        // that have one.
+        for (int i = 0; i < transform.childCount; i++)
+        {
+            transform.GetChild(i).gameObject.AddComponent(typeof(MeshCollider));
+        }
+        SiatkaMiasta();
+    }
+    public virtual void SiatkaMiasta()
+    {
+        // Only turned toward a neighbour to give the ray direction, then destroyed after the loop.
+        Transform transformSiatki = new GameObject().transform;
+        Transform element;
+        bool spr;
+        for (int i = 0; i < transform.childCount; i++)
+        {
+            element = transform.GetChild(i);
+            transformSiatki.position = element.position;
+            spr = Sprawdzanie(element.name);
+
+            if (spr)
+            {
+                Vector3 pozycja = element.position;
+                List<Transform> polaczone = new List<Transform>();
+                // Extents grow by 10% so pieces that merely touch this one still overlap.
+                Collider[] zetknieni = (Physics.OverlapBox(element.position, element.GetComponent<Renderer>().bounds.extents * 1.1f));
+                for (int i2 = 0; i2 < zetknieni.Length; i2++)
+                {
+                    if (zetknieni[i2].transform == element) continue;
+                    if (zetknieni[i2].transform.name.Contains("Miasto") == false) continue;
+                    Vector3 punktSpr = zetknieni[i2].transform.position;
+                    transformSiatki.LookAt(punktSpr);
+                    RaycastHit raycastHit = new RaycastHit();
+                    // Steps along the road piece by piece until a junction, bend or roundabout is
+                    // hit, or nothing.
+                    while (true)
+                    {
+                        Physics.Raycast(punktSpr, transformSiatki.forward, out raycastHit);
+                        if (raycastHit.transform == false) break;
+                        if (Sprawdzanie(raycastHit.transform.name)) break;
+                        punktSpr = raycastHit.transform.position;
+                    }
+                    polaczone.Add(raycastHit.transform);
+                }
+                Miejsce miejsce = (Miejsce)element.gameObject.AddComponent(typeof(Miejsce));
+                miejsce.polaczenie = polaczone.ToArray();
+            }
+        }
+        Destroy(transformSiatki.gameObject);
+    }
+    public virtual bool Sprawdzanie(string nazwa)
+    {
+        // Case-sensitive substring match; any one of the three names counts.
+        if ((nazwa.Contains("Skrzyzowanie") != true) && (nazwa.Contains("Zakret") != true) && (nazwa.Contains("Rondo") != true)) return false;
+        return true;
+    }
+    public virtual void Main()
+    {
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.UI;
+public class Pad : MonoBehaviour
+{
+    private Fizyka fizyka;
+    public virtual void Start()
+    {
+        // Needs a Fizyka on the same object, or Update fails on null.
+        fizyka = (Fizyka)GetComponent(typeof(Fizyka));
+    }
+    public virtual void Update()
+    {
+        fizyka.kierunek = Input.GetAxis("LewyX");
+        fizyka.gaz = Input.GetButton("A");
+        fizyka.hamulec = Input.GetButton("X");
+    }
+    public virtual void Main()
+    {
+    }
+}
