@@ -46,7 +46,7 @@ public class Dzwiek : MonoBehaviour
 
     public virtual void ZatrzymanieUtworu() => dzwiek.Stop();
 
-    public virtual IEnumerator PonowneWlaczenie(int czas) {
+    public virtual IEnumerator PonowneWlaczenie(float czas) {
         yield return new WaitForSeconds(czas);
         // A menu track repeats with the same number, while an in-game track draws a new random
         // one.
