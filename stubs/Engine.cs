@@ -41,9 +41,13 @@ namespace UnityEngine
             }
         }
 
-        static IEnumerable<MonoBehaviour> Aktywne() =>
-            obiekty.ToList().Where(g => !g.zniszczony && g.activeInHierarchy)
-                .SelectMany(g => g.komponenty.OfType<MonoBehaviour>().ToList()).Where(b => b && b.enabled);
+        internal static readonly List<MonoBehaviour> zachowania = new List<MonoBehaviour>();
+
+        static List<MonoBehaviour> Aktywne()
+        {
+            zachowania.RemoveAll(b => !b);
+            return zachowania.FindAll(b => b.enabled && !b.gameObject.wzor && b.gameObject.activeInHierarchy);
+        }
 
         static void Wyslij(string nazwa)
         {
@@ -60,7 +64,7 @@ namespace UnityEngine
         static void Startuj()
         {
             List<MonoBehaviour> nowe;
-            while ((nowe = Aktywne().Where(b => !b.wystartowany).ToList()).Count > 0)
+            while ((nowe = Aktywne().FindAll(b => !b.wystartowany)).Count > 0)
                 foreach (MonoBehaviour b in nowe)
                 {
                     b.wystartowany = true;
@@ -98,7 +102,7 @@ namespace UnityEngine
 
         public static void Quit()
         {
-            foreach (MonoBehaviour b in obiekty.SelectMany(g => g.komponenty.OfType<MonoBehaviour>()).ToList())
+            foreach (MonoBehaviour b in zachowania.FindAll(b => b && !b.gameObject.wzor))
             {
                 MethodInfo m = Metoda(b.GetType(), "OnApplicationQuit");
                 if (m != null) Bezpiecznie(b.GetType().Name + ".OnApplicationQuit", () => Wywolaj(m, b, null));

@@ -61,6 +61,7 @@ namespace UnityEngine
             k.gameObject = this;
             komponenty.Add(k);
             if (k is Collider c) Physics.zderzacze.Add(c);
+            if (k is MonoBehaviour b) Engine.zachowania.Add(b);
         }
 
         // As the engine's serializer does, public array and list fields start empty, not null.

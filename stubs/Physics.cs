@@ -178,7 +178,7 @@ namespace UnityEngine
         static List<(Collider k, Bryla b)> Aktywne(int maska)
         {
             zderzacze.RemoveAll(k => !k);
-            List<(Collider, Bryla)> wynik = new List<(Collider, Bryla)>();
+            List<(Collider, Bryla)> wynik = new List<(Collider, Bryla)>(zderzacze.Count);
             foreach (Collider k in zderzacze)
                 if ((maska & 1 << k.gameObject.layer) != 0 && !k.gameObject.wzor && k.gameObject.activeInHierarchy) wynik.Add((k, k.Ksztalt()));
             return wynik;
