@@ -168,8 +168,12 @@ public static class Przyklad
 		foreach (var (sciezka, obiekt) in Scena().Where(o => o.obiekt.activeInHierarchy))
 			foreach (Text t in obiekt.GetComponents<Text>().Where(t => t.enabled))
 				Console.WriteLine(sciezka + ": " + t.text);
+		// What the city tool and the promo video show.
 		foreach (Miejsce m in Scena().Select(o => o.obiekt.GetComponent<Miejsce>()).Where(m => m))
 			Console.WriteLine("Miejsce " + Nazwa(m.transform) + " -> " + string.Join(", ", m.polaczenie.Select(Nazwa)));
+		WideoPromocyjne wideo = UnityEngine.Object.FindObjectOfType<WideoPromocyjne>();
+		if (wideo)
+			Console.WriteLine("Wideo: kamera " + wideo.kamera.position + " przy " + Nazwa(wideo.kamera.parent) + ", auto " + Nazwa(wideo.GetComponent<Panel>().fizyka?.transform));
 	}
 
 	static string Nazwa(Transform t) => t ? t.name + " " + t.position : "brak";

@@ -150,6 +150,10 @@ public virtual IEnumerator Start ()
 	if(PlayerPrefs.GetInt("TypKamera") == 1)
 	panel.ZmianaKamera();
 	
+	// A running promo video lets the countdown start through przepust.
+	while(GetComponent<WideoPromocyjne>() && !przepust)
+	yield return new WaitForEndOfFrame();
+	
 	for(i = 3; i > 0; i--)
 	{
 	odliczanie.text = i.ToString();

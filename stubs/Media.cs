@@ -69,8 +69,13 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public void Play() => Debug.Log("Playing: " + clip.name);
-        public void Stop() { }
+        public bool isPlaying;
+        public void Play()
+        {
+            isPlaying = true;
+            Debug.Log("Playing: " + clip.name);
+        }
+        public void Stop() => isPlaying = false;
     }
 
     public static class Debug
