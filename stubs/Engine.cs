@@ -12,9 +12,11 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> obiekty = new List<GameObject>();
         internal static readonly List<Coroutine> korutyny = new List<Coroutine>();
+        internal static readonly List<MonoBehaviour> zachowania = new List<MonoBehaviour>();
         static readonly List<(Object obiekt, double czas)> doZniszczenia = new List<(Object, double)>();
         static readonly Dictionary<(Type, string), MethodInfo> metody = new Dictionary<(Type, string), MethodInfo>();
-        public static int frame, errors;
+        internal static int frame;
+        public static int errors;
 
         internal static MethodInfo Metoda(Type typ, string nazwa)
         {
@@ -41,12 +43,10 @@ namespace UnityEngine
             }
         }
 
-        internal static readonly List<MonoBehaviour> zachowania = new List<MonoBehaviour>();
-
         static List<MonoBehaviour> Aktywne()
         {
             zachowania.RemoveAll(b => !b);
-            return zachowania.FindAll(b => b.enabled && !b.gameObject.wzor && b.gameObject.activeInHierarchy);
+            return zachowania.FindAll(b => b.enabled && b.gameObject.activeInHierarchy);
         }
 
         static void Wyslij(string nazwa)
@@ -102,7 +102,7 @@ namespace UnityEngine
 
         public static void Quit()
         {
-            foreach (MonoBehaviour b in zachowania.FindAll(b => b && !b.gameObject.wzor))
+            foreach (MonoBehaviour b in zachowania.FindAll(b => b))
             {
                 MethodInfo m = Metoda(b.GetType(), "OnApplicationQuit");
                 if (m != null) Bezpiecznie(b.GetType().Name + ".OnApplicationQuit", () => Wywolaj(m, b, null));
@@ -175,7 +175,8 @@ namespace UnityEngine
         public static GameObject Prefab(GameObject g)
         {
             obiekty.Remove(g);
-            g.wzor = true;
+            zachowania.RemoveAll(b => b.gameObject == g);
+            Physics.zderzacze.RemoveAll(k => k.gameObject == g);
             foreach (Transform d in g.transform.dzieci) Prefab(d.gameObject);
             return g;
         }

@@ -179,7 +179,6 @@ namespace UnityEngine
         public Vector3 center, extents;
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
-        public Vector3 size => extents * 2;
     }
 
     public struct Ray

@@ -97,7 +97,7 @@ namespace UnityEngine
     }
 
     public enum KeyCode { None, Escape, Z }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {

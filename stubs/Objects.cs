@@ -36,7 +36,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> komponenty = new List<Component>();
-        internal bool aktywny = true, trwaly, wzor;
+        internal bool aktywny = true, trwaly;
         public Transform transform { get; }
         public int layer;
         public string tag = "Untagged";
@@ -221,7 +221,7 @@ namespace UnityEngine
             set => localRotation = rodzic ? Quaternion.Inverse(rodzic.rotation) * value : value;
         }
         public Vector3 lossyScale => rodzic ? Vector3.Scale(rodzic.lossyScale, localScale) : localScale;
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;

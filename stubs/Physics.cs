@@ -164,23 +164,22 @@ namespace UnityEngine
     public static class Physics
     {
         const int Domyslne = ~(1 << 2);
+        internal static readonly List<Collider> zderzacze = new List<Collider>();
         static readonly HashSet<(int, int)> pominiete = new HashSet<(int, int)>();
-
-        public static void IgnoreLayerCollision(int a, int b, bool pomin = true)
-        {
-            if (pomin) { pominiete.Add((a, b)); pominiete.Add((b, a)); }
-            else { pominiete.Remove((a, b)); pominiete.Remove((b, a)); }
-        }
         static HashSet<(Collider, Collider)> styki = new HashSet<(Collider, Collider)>();
 
-        internal static readonly List<Collider> zderzacze = new List<Collider>();
+        public static void IgnoreLayerCollision(int a, int b)
+        {
+            pominiete.Add((a, b));
+            pominiete.Add((b, a));
+        }
 
         static List<(Collider k, Bryla b)> Aktywne(int maska)
         {
             zderzacze.RemoveAll(k => !k);
             List<(Collider, Bryla)> wynik = new List<(Collider, Bryla)>(zderzacze.Count);
             foreach (Collider k in zderzacze)
-                if ((maska & 1 << k.gameObject.layer) != 0 && !k.gameObject.wzor && k.gameObject.activeInHierarchy) wynik.Add((k, k.Ksztalt()));
+                if ((maska & 1 << k.gameObject.layer) != 0 && k.gameObject.activeInHierarchy) wynik.Add((k, k.Ksztalt()));
             return wynik;
         }
 
@@ -200,7 +199,6 @@ namespace UnityEngine
             if (!hit.collider) hit = new RaycastHit();
             return hit.collider;
         }
-        public static bool Raycast(Vector3 poczatek, Vector3 kierunek, out RaycastHit hit, float zasieg, LayerMask maska) => Raycast(poczatek, kierunek, out hit, zasieg, maska.value);
         public static bool Raycast(Ray ray, out RaycastHit hit, float zasieg, int maska) => Raycast(ray.origin, ray.direction, out hit, zasieg, maska);
 
         public static Collider[] OverlapSphere(Vector3 srodek, float promien, int maska = ~0) =>
