@@ -42,6 +42,11 @@ public class EdytorTras : Podstawy
 		Skrypt("edytor.txt", 31, 37);
 		Assert.Equal(new[] { "45°", "0°" }, new[] { Tekst("Pasek/KameraX"), Tekst("Pasek/KameraY") });
 		Assert.Equal(Trasa, File.ReadAllText("nowa.txt"));
+		// The scroll wheel zooms, the pad's left stick pans.
+		Vector3 kamera = Camera.main.transform.position;
+		Wykonaj("1 kolko=2", "5 LewyX=1 LewyY=-1");
+		Assert.Equal(50, Camera.main.fieldOfView);
+		Assert.Equal(kamera + new Vector3(5, 0, -5), Camera.main.transform.position);
 		Assert.Equal(0, Engine.errors);
 	}
 
