@@ -33,8 +33,6 @@ public static class Przyklad
 	{
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Engine.Reset();
-		Input.axes.Clear();
-		Input.touches = new Touch[0];
 		dotyki.Clear();
 		string tryb = Opcja(opcje, "tryb", "swobodny"), uklad = Opcja(opcje, "uklad", "");
 		MenuGlowne.etap = int.Parse(Opcja(opcje, "etap", "0"));
@@ -79,15 +77,22 @@ public static class Przyklad
 		return p.Length == 1 || ilosc == 1 ? p[p.Length - 1] : p[0] + (p[1] - p[0]) * ((float)klatka / (ilosc - 1));
 	}
 
+	// Nothing is held or pressed; the mouse stays where it is.
+	static void Pusc()
+	{
+		Input.keysDown.Clear();
+		Input.mouseButtonsDown.Clear();
+		Input.axes.Clear();
+		Input.mouseScrollDelta = Vector2.zero;
+		Input.touches = new Touch[0];
+	}
+
 	static void Klatki(int ilosc, string[] stan)
 	{
 		for (int klatka = 0; klatka < ilosc; klatka++)
 		{
 			bool pierwsza = klatka == 0;
-			Input.keysDown.Clear();
-			Input.mouseButtonsDown.Clear();
-			Input.axes.Clear();
-			Input.mouseScrollDelta = Vector2.zero;
+			Pusc();
 			List<Touch> nowe = new List<Touch>();
 			foreach (string t in stan)
 			{
@@ -119,7 +124,7 @@ public static class Przyklad
 			dotyki = nowe.Select(d => d.position).ToList();
 			Engine.Frame();
 		}
-		Input.touches = new Touch[0];
+		Pusc();
 	}
 
 	// A UI handler called as the event system calls a button's: the argument is an object's path
