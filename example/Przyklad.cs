@@ -141,12 +141,7 @@ public static class Przyklad
 				: typ == typeof(float) ? float.Parse(argument)
 				: typ == typeof(GameObject) ? Znajdz(argument)
 				: argument == null ? null : (object)Znajdz(argument).GetComponent(typ);
-			try { m.Invoke(b, typ == null ? null : new[] { wartosc }); }
-			catch (TargetInvocationException e)
-			{
-				Engine.errors++;
-				Debug.Log("Exception in " + metoda + ": " + e.InnerException);
-			}
+			Engine.Bezpiecznie(b.GetType().Name + "." + metoda, () => m.Invoke(b, typ == null ? null : new[] { wartosc }));
 			break;
 		}
 		Klatki(1, new string[0]);

@@ -33,11 +33,12 @@ namespace UnityEngine
         }
 
         // As in the engine, an exception in a script is logged and the frame goes on.
-        static void Bezpiecznie(string gdzie, Action akcja)
+        public static void Bezpiecznie(string gdzie, Action akcja)
         {
             try { akcja(); }
             catch (Exception e)
             {
+                if (e is TargetInvocationException t) e = t.InnerException;
                 errors++;
                 Debug.Log("Exception in " + gdzie + ": " + e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace?.Split('\n').FirstOrDefault(l => !l.Contains("at System.") && !l.Contains("at UnityEngine.")));
             }
