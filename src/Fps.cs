@@ -15,8 +15,10 @@ public class Fps : MonoBehaviour {
 	public void Start () => timeleft = updateInterval;
 
 	public void Update () {	
+		// A paused frame (zero deltaTime) adds nothing and does not count.
+		if(Time.deltaTime == 0) return;
 		timeleft -= Time.deltaTime;		
-		// Averages per-frame rate scaled by timeScale; a zero deltaTime would divide by zero.
+		// Averages per-frame rate scaled by timeScale.
 		accum += Time.timeScale/Time.deltaTime;	++frames;		
 		if( timeleft <= 0.0 )
 		{

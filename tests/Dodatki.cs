@@ -59,6 +59,9 @@ public class Dodatki : Podstawy
 		Assert.Equal("", Tekst("Canvas/Fps"));
 		Wykonaj("2");
 		Assert.Equal("50.00", Tekst("Canvas/Fps"));
+		// Paused frames take no time and do not count.
+		Wykonaj("200", "1 Escape", "50", "1 Escape", "25");
+		Assert.Equal("50.00", Tekst("Canvas/Fps"));
 	}
 
 	[Fact]
