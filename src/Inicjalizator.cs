@@ -354,6 +354,8 @@ for(int x = zasieg[0]; x < zasieg[2]; x++)
 		Collider[] zawartosci = DostepnoscDane(pozycja);
 		if(zawartosci.Length > 0)
 		{
+		// A block from a wall piece holds for its own cell only.
+		dlugosc = 4;
 		foreach(Collider szukaj in zawartosci)
 		{
 		Transform szukajS = szukaj.transform.parent;

@@ -157,4 +157,15 @@ public class Wyscig : Podstawy
 		Assert.True(Przyklad.Znajdz("Wyniki").activeSelf);
 		Assert.Equal(0, Engine.errors);
 	}
+
+	[Fact]
+	public void ScianaZatrzymujeWodeTylkoWSwojejKomorce()
+	{
+		File.WriteAllText("sciana.txt", "5\n0;0;0;0;0;0\n85;0;0;10;0\n4;0;0;20;0\n1;0;0;30;0;1\n1;12;0;-1;-1;2;6;0;0");
+		Start("mapa", "sciana.txt", "etap", "1", "sterowanie", "2");
+		Wykonaj("1");
+		string[] otoczenie = Przyklad.Znajdz("New Game Object").GetComponentsInChildren<Transform>().Select(t => t.name + t.position).ToArray();
+		Assert.DoesNotContain("Woda(Clone)(0.00, 0.00, 10.00)", otoczenie);
+		Assert.Contains("Woda(Clone)(0.00, 0.00, 20.00)", otoczenie);
+	}
 }
