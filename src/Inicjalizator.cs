@@ -344,7 +344,6 @@ plyty.gameObject.SetActive(true);
 // The fill uses half the probe radius.
 zasiegSprawdzania/=2;
 int indeks = 0;
-int dlugosc = numer;
 for(int x = zasieg[0]; x < zasieg[2]; x++)
 	for(float z = zasieg[1]; z < zasieg[3]; z+=1)
 	{
@@ -355,7 +354,7 @@ for(int x = zasieg[0]; x < zasieg[2]; x++)
 		if(zawartosci.Length > 0)
 		{
 		// A block from a wall piece holds for its own cell only.
-		dlugosc = 4;
+		int dlugosc = 4;
 		foreach(Collider szukaj in zawartosci)
 		{
 		Transform szukajS = szukaj.transform.parent;
