@@ -420,7 +420,7 @@ public class Edytor : MonoBehaviour
 		ElementWspolne(pojazd.gameObject, true);
 		if (zapisywanie)
 		{
-			ZapisanieKroku(1, Int32.Parse(pojazd.name), pojazd.position, (int)(pojazd.eulerAngles.y));
+			ZapisanieKroku(1, Int32.Parse(pojazd.name), pojazd.position, (int)Mathf.Round(pojazd.eulerAngles.y));
 		}
 	}
 	public virtual void ZmianaPozycji(Vector3 pozycja)
@@ -563,10 +563,10 @@ public class Edytor : MonoBehaviour
 		{
 			przywracanieObraz.color = kolorAktywnosc;
 		}
-		// The y value is stored doubled so a half-step height survives the integer parse in
-		// Przywracanie, which halves it back. x and z are assumed whole because WskazanyPunkt
-		// rounds them.
-		kroki.Add(id + ";" + i + ";" + pozycja.x + ";" + (pozycja.y * 2) + ";" + pozycja.z + ";" + zwrot);
+		// The y value is stored times eight so quarter steps and buildings snapped to eighths
+		// survive the integer parse in Przywracanie, which divides it back. x and z are assumed
+		// whole because WskazanyPunkt rounds them.
+		kroki.Add(id + ";" + i + ";" + pozycja.x + ";" + (pozycja.y * 8) + ";" + pozycja.z + ";" + zwrot);
 		// Keeps at most 14 undo steps; the oldest is dropped once the 15th is added.
 		if ((kroki.Count == 15))
 		{
@@ -590,7 +590,7 @@ public class Edytor : MonoBehaviour
 			}
 		}
 		int[] krok = TablicaINT(kroki[index]);
-		Vector3 pozycjaPrzywracania = new Vector3(krok[2], krok[3] * 0.5f, krok[4]);
+		Vector3 pozycjaPrzywracania = new Vector3(krok[2], krok[3] * 0.125f, krok[4]);
 		// Placement goes through NowyElement with saving off, so it skips the blocked/unselected
 		// check and records no new step.
 		if ((krok[0] == 1))
@@ -943,7 +943,7 @@ public class Edytor : MonoBehaviour
 		{
 			Transform test = mapa.GetChild(i);
 			Vector3 pozycja = test.position * (float)10;
-			float obrotY = test.eulerAngles.y;
+			float obrotY = Mathf.Round(test.eulerAngles.y);
 			// Position is scaled ×10 and y further ×40 to match the reading in WczytywanieWspolne;
 			// the extra field is written only when the piece's first child is named with a single
 			// digit of at most 3.
@@ -989,6 +989,7 @@ public class Edytor : MonoBehaviour
 		}
 		System.IO.StreamReader czyt = System.IO.File.OpenText(sciezka);
 		string[] zawartosc = czyt.ReadToEnd().Split("\n"[0]);
+		czyt.Close();
 		GameObject[] koniec = new GameObject[2];
 		int i = WczytywanieWspolne(true, zawartosc, obiekty, mapa, koniec, null);
 		// The description line holds three texts, the bounds, the car and wyslana, in that order.
@@ -1012,7 +1013,6 @@ public class Edytor : MonoBehaviour
 		{
 			wynikiTekst = zawartosc[i];
 		}
-		czyt.Close();
 	}
 	/// <summary>
 	/// Tracks the single start (0) and finish (1); a piece named 2 occupies both slots. On removal

@@ -208,6 +208,7 @@ public class Panel : UnityEngine.MonoBehaviour
         int kolumna = int.Parse(obiekt.name);
         int wiersz = int.Parse(obiekt.parent.name);
         string str = inputField[wiersz, kolumna].text;
+        if (str.Length == 0) str = "00";
         // Minutes and seconds are capped at 59. The hundredths field, column 2, is not capped.
         if (kolumna != 2 && int.Parse(str) >= 60) str = "59";
         if (str.Contains("-")) str = "00";

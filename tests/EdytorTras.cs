@@ -88,6 +88,9 @@ public class EdytorTras : Podstawy
 		File.WriteAllText("nowa.txt", Trasa);
 		Start("mapa", "nowa.txt", "tryb", "edytor", "sterowanie", "2");
 		Wykonaj("1", "wywolaj Edytor WyborAuta Auta/0", "220", "300 A", "pisz Wyniki/Tabela/2/0 -1", "wywolaj GameController EdycjaWynikow Wyniki/Tabela/2/0", "pisz Wyniki/Tabela/0/2 5", "wywolaj GameController EdycjaWynikow Wyniki/Tabela/0/2");
+		// An emptied field gives zeros too.
+		Wykonaj("pisz Wyniki/Tabela/0/0", "wywolaj GameController EdycjaWynikow Wyniki/Tabela/0/0");
+		Assert.Equal("00", Znajdz<InputField>("Wyniki/Tabela/0/0").text);
 		Assert.Equal("00", Znajdz<InputField>("Wyniki/Tabela/2/0").text);
 		Assert.Equal("05", Znajdz<InputField>("Wyniki/Tabela/0/2").text);
 		Assert.Equal(4.05f, Panel.czasWyniki[0], 3);
@@ -151,6 +154,15 @@ public class EdytorTras : Podstawy
 		e.Wysokosc(-1);
 		Assert.Equal("Can't go any deeper", e.komunikatTekst.text);
 		Assert.Equal("0", e.wysokoscTekst.text);
+		// A piece placed a quarter step up is undone.
+		e.Wysokosc(1);
+		Wykonaj("wywolaj Edytor WybranyObiekt Kategoria1/4");
+		e.NowyElement(new Vector3(0, 0.25f, 0), true);
+		Wykonaj("1");
+		Assert.Equal(1, Elementy);
+		e.Przywracanie();
+		Wykonaj("1");
+		Assert.Equal(0, Elementy);
 	}
 
 	[Fact]
