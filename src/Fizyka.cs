@@ -105,7 +105,7 @@ public class Fizyka : MonoBehaviour {
 		for(int i=0;i<iloscBiegow;i++) etapyPrzyspieszenia[i] *=predkoscMaksymalna*0.01f;
 		// wartoscPrzyspieszenia must have at least one more entry than etapyPrzyspieszenia,
 		// because Przyspieszenie can pick index iloscBiegow when speed is above every stage.
-		for(int i=0;i<iloscBiegow;i++) wartoscPrzyspieszenia[i]*=przyspieszenie*0.00125f;
+		for(int i=0;i<wartoscPrzyspieszenia.Length;i++) wartoscPrzyspieszenia[i]*=przyspieszenie*0.00125f;
 
 		//Dodawanie odpowiedniego sterowania w zależności od opcji
 		int rodzaj=PlayerPrefs.GetInt("Ustawienia0");

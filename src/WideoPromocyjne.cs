@@ -176,8 +176,8 @@ public class WideoPromocyjne : MonoBehaviour
 		{
 			if(granica > 0)
 			{
-				// Replay stops advancing once id reaches the stored count.
-				if(granica == id)return;
+				// Replay stops advancing once id passes the stored count.
+				if(granica < id)return;
 				string[] lokalna = dane[id].Split(";"[0]);
 				auto.GetComponent<Rigidbody>().position = new Vector3(float.Parse(lokalna[0]),float.Parse(lokalna[1]),float.Parse(lokalna[2]));
 				auto.rotation = new Quaternion(float.Parse(lokalna[3]),float.Parse(lokalna[4]),float.Parse(lokalna[5]),float.Parse(lokalna[6]));

@@ -108,6 +108,16 @@ public class ZasadyWyscigu : Podstawy
 		p.fizyka.transform.position = new Vector3(20, 0, 0);
 		Wykonaj("100 A");
 		Assert.True(p.fizyka.speed < naDrodze - 0.02f);
+
+		// Above the last stage a car takes its last acceleration value, scaled like the others.
+		Start("mapa", "okrazenie.txt", "sterowanie", "2");
+		Fizyka wzor = Przyklad.Znajdz("Ogolne").GetComponent<Ogolne>().auto[0].GetComponent<Fizyka>();
+		wzor.etapyPrzyspieszenia = new float[] { 30, 70 };
+		wzor.wartoscPrzyspieszenia = new float[] { 40, 25, 12 };
+		Wykonaj("220");
+		Panel.fizyka.speed = 0.4f;
+		Wykonaj("5 A");
+		Assert.InRange(Panel.fizyka.speed, 0.4f, 0.41f);
 	}
 
 	[Fact]
