@@ -265,11 +265,12 @@ public static class Sceny
 		e.potwierdzenie = potwierdzenie.transform;
 	}
 
-	// A ring of city road pieces, 10 units each, with junction-type pieces at the corners.
+	// A ring of city road pieces, 10 units each, with junction-type pieces at the corners and two
+	// side by side.
 	public static void Miasto()
 	{
 		Transform miasto = new GameObject("Miasto", typeof(Miasto)).transform;
-		string[] plan = { "SDDZ", "D..D", "SDDR" };
+		string[] plan = { "SDDDDZ", "D....D", "SDRZDR" };
 		for (int z = 0; z < plan.Length; z++)
 			for (int x = 0; x < plan[z].Length; x++)
 			{

@@ -28,7 +28,9 @@ public class Funkcje : MonoBehaviour {
 					//Tworzenie nowego pliku .txt z wysokosciami x4
 					StreamWriter zapis=new StreamWriter("Assets/Resources/"+i+"/"+q+"/"+j+".txt");
 					int k=0;
-					for(;k<pkt;k++) {
+					// Line 0, the count, has no third field and is copied as it is; the points
+					// are lines 1 to pkt.
+					for(;k<=pkt;k++) {
 						//Oddzielamy wartosci x;y;z
 						string[] wartosc=lista[k].Split(";"[0]);
 						string zmien=string.Empty;

@@ -36,11 +36,11 @@ public class Miasto : MonoBehaviour
                 {
                     if (zetknieni[i2].transform == element) continue;
                     if (zetknieni[i2].transform.name.Contains("Miasto") == false) continue;
-                    Vector3 punktSpr = zetknieni[i2].transform.position;
-                    transformSiatki.LookAt(punktSpr);
+                    Vector3 punktSpr = pozycja;
+                    transformSiatki.LookAt(zetknieni[i2].transform.position);
                     RaycastHit raycastHit = new RaycastHit();
-                    // Steps along the road piece by piece until a junction, bend or roundabout is
-                    // hit, or nothing.
+                    // Steps from this piece along the road, piece by piece, until a junction, bend
+                    // or roundabout is hit, or nothing.
                     while (true)
                     {
                         Physics.Raycast(punktSpr, transformSiatki.forward, out raycastHit);
@@ -48,7 +48,7 @@ public class Miasto : MonoBehaviour
                         if (Sprawdzanie(raycastHit.transform.name)) break;
                         punktSpr = raycastHit.transform.position;
                     }
-                    polaczone.Add(raycastHit.transform);
+                    if (raycastHit.transform) polaczone.Add(raycastHit.transform);
                 }
                 Miejsce miejsce = (Miejsce)element.gameObject.AddComponent(typeof(Miejsce));
                 miejsce.polaczenie = polaczone.ToArray();

@@ -70,9 +70,11 @@ public class Dodatki : Podstawy
 		Start("scena", "0", "uklad", "miasto");
 		Wykonaj("2");
 		string[] polaczenia = Przyklad.Znajdz("Miasto").GetComponentsInChildren<Miejsce>().Select(m => m.name + m.transform.position + ": " + string.Join(", ", m.polaczenie.Select(p => p.name + p.position))).ToArray();
-		Assert.Contains("MiastoSkrzyzowanie(0.00, 0.00, 0.00): MiastoSkrzyzowanie(0.00, 0.00, 20.00), MiastoRondo(30.00, 0.00, 0.00)", polaczenia);
-		Assert.Contains("MiastoZakret(30.00, 0.00, 20.00): MiastoSkrzyzowanie(0.00, 0.00, 20.00), MiastoRondo(30.00, 0.00, 0.00)", polaczenia);
-		Assert.Equal(4, polaczenia.Length);
+		Assert.Contains("MiastoZakret(50.00, 0.00, 20.00): MiastoSkrzyzowanie(0.00, 0.00, 20.00), MiastoRondo(50.00, 0.00, 0.00)", polaczenia);
+		// A junction-type neighbour is itself the piece reached.
+		Assert.Contains("MiastoRondo(20.00, 0.00, 0.00): MiastoSkrzyzowanie(0.00, 0.00, 0.00), MiastoZakret(30.00, 0.00, 0.00)", polaczenia);
+		Assert.Contains("MiastoZakret(30.00, 0.00, 0.00): MiastoRondo(20.00, 0.00, 0.00), MiastoRondo(50.00, 0.00, 0.00)", polaczenia);
+		Assert.Equal(6, polaczenia.Length);
 		Miasto miasto = Object.FindObjectOfType<Miasto>();
 		Assert.Equal(new[] { true, true, true, false, false }, new[] { "MiastoSkrzyzowanie", "RondoDuze", "aZakret", "MiastoDroga", "skrzyzowanie" }.Select(miasto.Sprawdzanie));
 	}
@@ -81,12 +83,12 @@ public class Dodatki : Podstawy
 	public void NarzedzieWysokosciMnozyPrzezCztery()
 	{
 		Directory.CreateDirectory("Assets/Resources/1/2");
-		File.WriteAllText("Assets/Resources/1/2/0.txt", "3\n1;2;3\n4;5;-6\nA;B\n7");
-		File.WriteAllText("Assets/Resources/1/2/1.txt", "2\n0;1;10\nX\nY");
+		File.WriteAllText("Assets/Resources/1/2/0.txt", "2\n1;2;3\n4;5;-6\nA;B\n7");
+		File.WriteAllText("Assets/Resources/1/2/1.txt", "1\n0;1;10\nX\nY");
 		Start("scena", "0", "uklad", "wysokosc");
 		Assert.Contains("4;5;-24", Wyjscie("1"));
-		Assert.Equal("3\n1;2;12\n4;5;-24\nA;B\n7", File.ReadAllText("Assets/Resources/1/2/0.txt"));
-		Assert.Equal("2\n0;1;40\nX\nY", File.ReadAllText("Assets/Resources/1/2/1.txt"));
+		Assert.Equal("2\n1;2;12\n4;5;-24\nA;B\n7", File.ReadAllText("Assets/Resources/1/2/0.txt"));
+		Assert.Equal("1\n0;1;40\nX\nY", File.ReadAllText("Assets/Resources/1/2/1.txt"));
 	}
 
 	[Fact]
