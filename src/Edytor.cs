@@ -75,9 +75,9 @@ public class Edytor : MonoBehaviour
 		kameraObiekt = kamera.transform;
 		kameraF = kameraObiekt.GetChild(0).GetComponent<Camera>();
 		kameraRozmiar = kamera.fieldOfView;
-		limitDol = (int)((Screen.height * 0.17f));
-		limitGora = (int)((Screen.height * 0.8f));
-		limitPrawo = (int)((Screen.width * 0.85f));
+		limitDol = (int)(Screen.height * 0.17f);
+		limitGora = (int)(Screen.height * 0.8f);
+		limitPrawo = (int)(Screen.width * 0.85f);
 		mapa = new GameObject().transform;
 		mapa.name = "Mapa";
 		obiekty = ogolne.zasoby.Obiekty(etap);
@@ -119,7 +119,7 @@ public class Edytor : MonoBehaviour
 		float[] oss = new float []{pozycja[0] * 0.5f - 0.5f, pozycja[1] * 0.5f + 0.5f};
 		int wiersz = 0;
 		int kolumna = 0;
-		for (int j = (int)(o.x); j < o.y; j++)
+		for (int j = (int)o.x; j < o.y; j++)
 		{
 			Transform obr = UnityEngine.Object.Instantiate(ikona).transform;
 			obr.SetParent(oknos);
@@ -166,7 +166,7 @@ public class Edytor : MonoBehaviour
 		{
 			// Mathf.Repeat alternates the index between column and row.
 			ile[i] = Mathf.Clamp(ile[i] + 1, 0, proporcja[i]);
-			i = (int)(Mathf.Repeat(i + 1, 2));
+			i = (int)Mathf.Repeat(i + 1, 2);
 		}
 		return ile;
 	}
@@ -228,7 +228,7 @@ public class Edytor : MonoBehaviour
 			UnityEngine.Object.Destroy(edytowany.gameObject, 0.01f);
 		}
 		edytowany = UnityEngine.Object.Instantiate(obiekty[wybranyObiekt]).transform;
-		Component[] ramki = edytowany.GetComponentsInChildren(typeof(Collider));
+		Collider[] ramki = edytowany.GetComponentsInChildren<Collider>();
 		// ramka //
 		for (int iii = 0; iii < ramki.Length; iii++)
 		{
@@ -265,12 +265,12 @@ public class Edytor : MonoBehaviour
 			}
 		}
 		punktyTest = punktyTestL.ToArray();
-		edytowany.localScale = edytowany.localScale / (float)10;
+		edytowany.localScale = edytowany.localScale / 10;
 		if (potwierdzenie)
 		{
-			potwierdzenie.localScale = potwierdzenie.localScale * (float)10;
+			potwierdzenie.localScale = potwierdzenie.localScale * 10;
 			// Uses the last test point; if the prefab produced none, this index is −1.
-			potwierdzenie.localPosition = new Vector2(punktyTestL[(punktyTestL.Count - 1)].localPosition.x + 10, (float)0);
+			potwierdzenie.localPosition = new Vector2(punktyTestL[(punktyTestL.Count - 1)].localPosition.x + 10, 0);
 			if (!(potwierdzenie.gameObject.activeSelf))
 			{
 				potwierdzenie.gameObject.SetActive(true);
@@ -394,10 +394,10 @@ public class Edytor : MonoBehaviour
 		GameObject obiekt = UnityEngine.Object.Instantiate(wzor, pozycja, Quaternion.Euler(0, obrot, 0));
 		obiekt.name = wybranyObiekt + string.Empty;
 		obiekt.transform.parent = mapa;
-		obiekt.transform.localScale = obiekt.transform.localScale / (float)10;
+		obiekt.transform.localScale = obiekt.transform.localScale / 10;
 		if (zapisywanie)
 		{
-			ZapisanieKroku(0, wybranyObiekt, pozycja, (int)(obrot));
+			ZapisanieKroku(0, wybranyObiekt, pozycja, (int)obrot);
 		}
 		if (!(edytor))
 		{
@@ -942,7 +942,7 @@ public class Edytor : MonoBehaviour
 		for (int i = 0; i < ilosc; i++)
 		{
 			Transform test = mapa.GetChild(i);
-			Vector3 pozycja = test.position * (float)10;
+			Vector3 pozycja = test.position * 10;
 			float obrotY = Mathf.Round(test.eulerAngles.y);
 			// Position is scaled ×10 and y further ×40 to match the reading in WczytywanieWspolne;
 			// the extra field is written only when the piece's first child is named with a single

@@ -109,12 +109,11 @@ public class Fizyka : MonoBehaviour {
 
 		//Dodawanie odpowiedniego sterowania w zależności od opcji
 		int rodzaj=PlayerPrefs.GetInt("Ustawienia0");
-		if(rodzaj==2)	gameObject.AddComponent(typeof(Pad));
+		if(rodzaj==2)	gameObject.AddComponent<Pad>();
 		if(rodzaj==0) {
-			gameObject.AddComponent(typeof(Virtual));
-			((Virtual)GetComponent(typeof(Virtual))).pad = (GameObject)Resources.Load("Kierownica", typeof(GameObject));
+			gameObject.AddComponent<Virtual>().pad = (GameObject)Resources.Load("Kierownica", typeof(GameObject));
 		}
-		if(rodzaj==1) gameObject.AddComponent(typeof(VirtualArrows));
+		if(rodzaj==1) gameObject.AddComponent<VirtualArrows>();
 		else Destroy(panel.okno[0].transform.GetChild(1).gameObject);
 		if(rodzaj>1) {
 			Destroy(panel.okno[0].transform.GetChild(0).gameObject);
@@ -181,7 +180,7 @@ public class Fizyka : MonoBehaviour {
 			Vector3 wektor = new Vector3(extents.z*2,extents.x*0.8f,extents.y)*0.4f;//Wektro granic		
 			
 			//Wielkość bryły collider ustawiam na podstawie granic obiektu
-			BoxCollider col = (BoxCollider)newZderzak.gameObject.AddComponent(typeof(BoxCollider));
+			BoxCollider col = newZderzak.gameObject.AddComponent<BoxCollider>();
 			col.size=wektor;
 			// Shifts the trigger half its depth outward, forward for the front bumper and backward
 			// for the rear, so it sticks out from the body.
@@ -189,7 +188,7 @@ public class Fizyka : MonoBehaviour {
 			
 			col.isTrigger=true;
 			newZderzak.gameObject.layer = 9;
-			Zderzak skryptZderzak = (Zderzak)newZderzak.gameObject.AddComponent(typeof(Zderzak));//Status zderzaka
+			Zderzak skryptZderzak = newZderzak.gameObject.AddComponent<Zderzak>();//Status zderzaka
 			skryptZderzak.fizyka=this;skryptZderzak.przod=przodZmiana[i];//Zderzak oraz boolean na true (przód)/false (tył)
 			zderzak[i]=newZderzak;//Ta nowa transformacja zderzaka
 		}
@@ -207,11 +206,11 @@ public class Fizyka : MonoBehaviour {
 				float wartosc = maxBounds.center.y;	Vector3 wektor=newZderzak.position;		wektor.y=wartosc;		newZderzak.position=wektor;
 				newZderzak.localRotation=Quaternion.Euler(0,90,90);
 				wektor = new Vector3(extents.z*0.8f,extents.x*8,extents.y)*0.4f;		
-				BoxCollider col = (BoxCollider)newZderzak.gameObject.AddComponent(typeof(BoxCollider));
+				BoxCollider col = newZderzak.gameObject.AddComponent<BoxCollider>();
 				col.size=wektor;
 				col.isTrigger=true;
 				newZderzak.gameObject.layer = 9;
-				ZderzakBok skryptZderzak = (ZderzakBok)newZderzak.gameObject.AddComponent(typeof(ZderzakBok));
+				ZderzakBok skryptZderzak = newZderzak.gameObject.AddComponent<ZderzakBok>();
 				skryptZderzak.fizyka=this;
 			}
 		}

@@ -238,10 +238,10 @@ liczba*=2;
 
 detektor.localPosition = pozycja;
 detektor.rotation = obiekt.rotation;
-BoxCollider collideru = (BoxCollider) detektor.gameObject.AddComponent(typeof(BoxCollider));
+BoxCollider collideru = detektor.gameObject.AddComponent<BoxCollider>();
 collideru.size = new Vector3(liczba,3,0.5f);
 collideru.isTrigger = true;
-Detektor dscript = (Detektor) detektor.gameObject.AddComponent(typeof(Detektor));
+Detektor dscript = detektor.gameObject.AddComponent<Detektor>();
 dscript.id = id;
 dscript.panel = panel;
 detektor.gameObject.layer = 10;

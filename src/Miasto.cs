@@ -10,7 +10,7 @@ public class Miasto : MonoBehaviour
         // that have one.
         for (int i = 0; i < transform.childCount; i++)
         {
-            transform.GetChild(i).gameObject.AddComponent(typeof(MeshCollider));
+            transform.GetChild(i).gameObject.AddComponent<MeshCollider>();
         }
         SiatkaMiasta();
     }
@@ -50,7 +50,7 @@ public class Miasto : MonoBehaviour
                     }
                     if (raycastHit.transform) polaczone.Add(raycastHit.transform);
                 }
-                Miejsce miejsce = (Miejsce)element.gameObject.AddComponent(typeof(Miejsce));
+                Miejsce miejsce = element.gameObject.AddComponent<Miejsce>();
                 miejsce.polaczenie = polaczone.ToArray();
             }
         }

@@ -6,7 +6,7 @@ public class Pad : MonoBehaviour
     public virtual void Start()
     {
         // Needs a Fizyka on the same object, or Update fails on null.
-        fizyka = (Fizyka)GetComponent(typeof(Fizyka));
+        fizyka = GetComponent<Fizyka>();
     }
     public virtual void Update()
     {

@@ -107,7 +107,7 @@ public class Panel : UnityEngine.MonoBehaviour
         // Detaching the EventSystem keeps it active after okno[1] is hidden by NoweOkno.
         okno[1].transform.Find("EventSystem").transform.parent = null;
         int i = 3;
-        inputField = (UnityEngine.UI.InputField[,])Array.CreateInstance(typeof(UnityEngine.UI.InputField), new int[] { 3, 3 });
+        inputField = new UnityEngine.UI.InputField[3, 3];
         bool wpisaneTime = false;
         if (czasWyniki.Length > 0) wpisaneTime = true;
         else czasWyniki = new float[3];
@@ -142,7 +142,7 @@ public class Panel : UnityEngine.MonoBehaviour
             okno[3].transform.Find("Oswietlenie").gameObject.SetActive(true);
             if (i < 3)
             {
-                obiektGTC.GetComponent<UnityEngine.Renderer>().material.color = (UnityEngine.Color)MenuGlowne.kolor[i];
+                obiektGTC.GetComponent<UnityEngine.Renderer>().material.color = MenuGlowne.kolor[i];
                 if (MenuGlowne.oknoKampania)
                 {
                     string klucz = MenuGlowne.etap + string.Empty + MenuGlowne.podkategoria + MenuGlowne.mapa;
@@ -177,7 +177,7 @@ public class Panel : UnityEngine.MonoBehaviour
         {
             foreach (UnityEngine.UI.Text tekst in rodzic.GetChild(i).GetComponentsInChildren<UnityEngine.UI.Text>())
             {
-                tekst.color = (UnityEngine.Color)MenuGlowne.kolor[i];
+                tekst.color = MenuGlowne.kolor[i];
             }
         }
     }

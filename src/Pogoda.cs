@@ -143,7 +143,7 @@ public class Pogoda : MonoBehaviour{
 
 
 	public virtual void WlaczanieSwiatla (){
-		Transform reflektor = ((GameObject) Instantiate (swiatloReflektor)).transform;
+		Transform reflektor = Instantiate (swiatloReflektor).transform;
 		reflektor.parent = gracz;
 		// The headlight's forward offset follows the vehicle's pozycjaSwiatla, shifted by 0.32 and
 		// scaled by 1.5.

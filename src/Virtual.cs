@@ -18,7 +18,7 @@ public class Virtual : MonoBehaviour {
     
     
     public virtual void  Start (){
-		fizyka = (Fizyka) GetComponent (typeof (Fizyka));
+		fizyka = GetComponent<Fizyka> ();
 		panel = fizyka.panel;
 	}
     
@@ -49,14 +49,14 @@ public class Virtual : MonoBehaviour {
 				// is stored so the wheel knows which finger drives it.
 				if (!istnieje && vektor.x < 0.65f && vektor.y < 0.85f){
 					istnieje = true;
-					Transform wirtual = ((GameObject) Instantiate (pad)).transform;
+					Transform wirtual = Instantiate (pad).transform;
 					wirtual.SetParent (GameObject.FindGameObjectWithTag ("MainCamera").GetComponentInChildren<Canvas> ().transform);
 					// Maps viewport coordinates from 0 to 1 onto canvas local units centred on the
 					// screen.
 					wirtual.localPosition = new Vector2 ((vektor.x - 0.5f) * 17, (vektor.y - 0.5f) * 10);
 					wirtual.localRotation = Quaternion.identity;
 					
-					skrypt = (Kierownica) wirtual.GetComponent (typeof (Kierownica));
+					skrypt = wirtual.GetComponent<Kierownica> ();
 					skrypt.x = i;
 					skrypt.fizyka = fizyka;
 					skrypt.panel = this;

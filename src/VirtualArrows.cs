@@ -10,7 +10,7 @@ public class VirtualArrows : MonoBehaviour{
 
 
 	public virtual void Start (){
-		fizyka = (Fizyka) GetComponent (typeof (Fizyka));
+		fizyka = GetComponent<Fizyka> ();
 		panel = fizyka.panel;
 	}
 

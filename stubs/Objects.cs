@@ -90,7 +90,6 @@ namespace UnityEngine
         }
         public T GetComponentInChildren<T>() where T : Component => (T)Wszystkie(typeof(T)).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() where T : Component => Wszystkie(typeof(T)).Cast<T>().ToArray();
-        public Component[] GetComponentsInChildren(Type typ) => Wszystkie(typ).ToArray();
 
         public void SendMessage(string metoda) => SendMessage(metoda, null);
         public void SendMessage(string metoda, object argument)
@@ -110,11 +109,9 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public Component GetComponent(Type typ) => gameObject.GetComponent(typ);
         public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>() where T : Component => gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() where T : Component => gameObject.GetComponentsInChildren<T>();
-        public Component[] GetComponentsInChildren(Type typ) => gameObject.GetComponentsInChildren(typ);
         public void SendMessage(string metoda) => gameObject.SendMessage(metoda, null);
         public void SendMessage(string metoda, object argument) => gameObject.SendMessage(metoda, argument);
     }
