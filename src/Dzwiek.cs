@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class Dzwiek : MonoBehaviour
@@ -26,8 +25,8 @@ public class Dzwiek : MonoBehaviour
             while (true) {
                 // Draws again until the track differs from the last one, unless there is at most
                 // one track.
-                losowy = UnityEngine.Random.Range(0, RuntimeServices.GetDynamicLength(gra));
-                if ((utworId != losowy) || RuntimeServices.GetDynamicLength(gra) <= 1) {
+                losowy = UnityEngine.Random.Range(0, gra.Length);
+                if ((utworId != losowy) || gra.Length <= 1) {
                     break;
                 }
             }
