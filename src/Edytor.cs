@@ -96,7 +96,7 @@ public class Edytor : MonoBehaviour
 			int x = 0;
 			for (int j = 0; j < warunek[q]; j++)
 			{
-				Transform obr = UnityEngine.Object.Instantiate(ikona).transform;
+				Transform obr = Instantiate(ikona).transform;
 				obr.SetParent(okn);
 				if (x == pozycjaIk[0])
 				{
@@ -111,7 +111,7 @@ public class Edytor : MonoBehaviour
 				i++;
 			}
 		}
-		UnityEngine.Object.Destroy(ikona.gameObject);
+		Destroy(ikona.gameObject);
 		Transform oknos = okno[8].transform;
 		ikona = oknos.GetChild(0).gameObject;
 		Vector2 o = ogolne.autaEtap[etap];
@@ -121,7 +121,7 @@ public class Edytor : MonoBehaviour
 		int kolumna = 0;
 		for (int j = (int)o.x; j < o.y; j++)
 		{
-			Transform obr = UnityEngine.Object.Instantiate(ikona).transform;
+			Transform obr = Instantiate(ikona).transform;
 			obr.SetParent(oknos);
 			if (kolumna == pozycja[0])
 			{
@@ -134,10 +134,10 @@ public class Edytor : MonoBehaviour
 			obr.name = j.ToString();
 			kolumna++;
 		}
-		UnityEngine.Object.Destroy(ikona.gameObject);
+		Destroy(ikona.gameObject);
 		if (edytor)
 		{
-			UnityEngine.Object.Destroy(potwierdzenie.gameObject);
+			Destroy(potwierdzenie.gameObject);
 		}
 		// World 1 moves in quarter-unit height steps, others in half units.
 		if (etap == 1)
@@ -225,9 +225,9 @@ public class Edytor : MonoBehaviour
 		wybranyObiekt = obiektId;
 		if (edytowany)
 		{
-			UnityEngine.Object.Destroy(edytowany.gameObject, 0.01f);
+			Destroy(edytowany.gameObject, 0.01f);
 		}
-		edytowany = UnityEngine.Object.Instantiate(obiekty[wybranyObiekt]).transform;
+		edytowany = Instantiate(obiekty[wybranyObiekt]).transform;
 		Collider[] ramki = edytowany.GetComponentsInChildren<Collider>();
 		// ramka //
 		for (int iii = 0; iii < ramki.Length; iii++)
@@ -279,7 +279,7 @@ public class Edytor : MonoBehaviour
 		for (int ii = 0; ii < ramki.Length; ii++)
 		{
 			Component item = ramki[ii];
-			UnityEngine.Object.Destroy(item);
+			Destroy(item);
 		}
 		// tablica kolorow //
 		List<Material> materialy = new List<Material>();
@@ -391,7 +391,7 @@ public class Edytor : MonoBehaviour
 				pozycja.y = 0;
 			}
 		}
-		GameObject obiekt = UnityEngine.Object.Instantiate(wzor, pozycja, Quaternion.Euler(0, obrot, 0));
+		GameObject obiekt = Instantiate(wzor, pozycja, Quaternion.Euler(0, obrot, 0));
 		obiekt.name = wybranyObiekt + string.Empty;
 		obiekt.transform.parent = mapa;
 		obiekt.transform.localScale = obiekt.transform.localScale / 10;
@@ -414,7 +414,7 @@ public class Edytor : MonoBehaviour
 		// The collider's parent is taken as the placed piece, so map pieces are expected to hold
 		// their colliders one level down.
 		Transform pojazd = sasiedzi[0].transform.parent;
-		UnityEngine.Object.Destroy(pojazd.gameObject);
+		Destroy(pojazd.gameObject);
 		// Frees start/finish slots held by the removed piece; its name is still readable because
 		// Destroy takes effect at frame end.
 		ElementWspolne(pojazd.gameObject, true);
@@ -931,7 +931,7 @@ public class Edytor : MonoBehaviour
 		foreach (GameObject pojazd in pojazdyUsun)
 		{
 			pojazd.transform.parent = null;
-			UnityEngine.Object.Destroy(pojazd);
+			Destroy(pojazd);
 		}
 		System.IO.StreamWriter zapis = System.IO.File.CreateText(sciezka);
 		int numer;
@@ -1089,7 +1089,7 @@ public class Edytor : MonoBehaviour
 			{
 				tmpPozycja *= tmpMnoznik;
 			}
-			GameObject obiekt = UnityEngine.Object.Instantiate(obiekty[zmienne[0]], tmpPozycja, Quaternion.Euler(0, zmienne[4], 0));
+			GameObject obiekt = Instantiate(obiekty[zmienne[0]], tmpPozycja, Quaternion.Euler(0, zmienne[4], 0));
 			obiekt.transform.parent = mapa;
 			obiekt.name = zmienne[0] + string.Empty;
 			// Only start/finish/marker pieces carry a sixth field. Values below 3 fill koniec; in

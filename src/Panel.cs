@@ -2,60 +2,62 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
 
 [Serializable]
-public class Panel : UnityEngine.MonoBehaviour
+public class Panel : MonoBehaviour
 {
-    public UnityEngine.LayerMask maskaIgnorGracz;
-    public UnityEngine.GameObject[] okno;
+    public LayerMask maskaIgnorGracz;
+    public GameObject[] okno;
     public Fizyka fizyka;
-    public UnityEngine.Transform kamera;
-    public UnityEngine.UI.Text predkosciomierz;
-    public UnityEngine.UI.Text czasPunktKontrolny;
-    public UnityEngine.UI.Text aktualnyCzas;
-    public UnityEngine.UI.Text okrazeniaText;
+    public Transform kamera;
+    public Text predkosciomierz;
+    public Text czasPunktKontrolny;
+    public Text aktualnyCzas;
+    public Text okrazeniaText;
 
-    [UnityEngine.HideInInspector]
+    [HideInInspector]
     public float czas;
 
-    [UnityEngine.HideInInspector]
+    [HideInInspector]
     public float[] czasWyniki;
 
-    [UnityEngine.HideInInspector]
+    [HideInInspector]
     public int iloscOkrazen;
 
-    [UnityEngine.HideInInspector]
+    [HideInInspector]
     public int iloscOkrazenPoczatek;
 
-    [UnityEngine.HideInInspector]
+    [HideInInspector]
     public bool kameraMaska;
 
-    [UnityEngine.HideInInspector]
+    [HideInInspector]
     public bool odliczanie;
 
-    [UnityEngine.HideInInspector]
+    [HideInInspector]
     public bool pauza;
 
-    [UnityEngine.HideInInspector]
-    public UnityEngine.Transform punkt;
+    [HideInInspector]
+    public Transform punkt;
 
     public bool[] punktyKontrolne;
 
-    [UnityEngine.HideInInspector]
+    [HideInInspector]
     public bool reklama;
 
-    [UnityEngine.HideInInspector]
+    [HideInInspector]
     public bool wygrana;
 
-    [UnityEngine.HideInInspector]
+    [HideInInspector]
     public bool porownywanieWynik;
 
     public List<float> punktKontrolnyCzas = new List<float>();
     public float[] punktKontrolnyWynik;
-    private UnityEngine.UI.InputField[,] inputField;
+    private InputField[,] inputField;
     private bool nowyRekord;
     private int stareOkno = 2;
-    private UnityEngine.Vector3 staraPozycjaGracz;
+    private Vector3 staraPozycjaGracz;
     private int wynikId;
 
     public virtual void FixedUpdate()
@@ -69,13 +71,13 @@ public class Panel : UnityEngine.MonoBehaviour
         if (wygrana || !odliczanie) return;
         // Escape is checked before the pause early-return so that a paused game can still be
         // resumed.
-        if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.Escape)) Pauza();
+        if (Input.GetKeyDown(KeyCode.Escape)) Pauza();
         if (pauza) return;
-        if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.Z)) ZmianaKamera();
-        czas += UnityEngine.Time.deltaTime;
+        if (Input.GetKeyDown(KeyCode.Z)) ZmianaKamera();
+        czas += Time.deltaTime;
         string[] aktualny = PrzeliczanieNaMinuty(czas);
         aktualnyCzas.text = aktualny[0] + ":" + aktualny[1] + ":" + aktualny[2];
-        predkosciomierz.text = UnityEngine.Mathf.Abs(UnityEngine.Mathf.Round(fizyka.speed * 370.7f)) + string.Empty;
+        predkosciomierz.text = Mathf.Abs(Mathf.Round(fizyka.speed * 370.7f)) + string.Empty;
     }
 
     public virtual void Pauza()
@@ -87,15 +89,15 @@ public class Panel : UnityEngine.MonoBehaviour
         else menu = 1;
         // Time stops (scale 0) when pausing and resumes (scale 1) when unpausing. Unpausing
         // switches back to window 0.
-        UnityEngine.Time.timeScale = improvement;
+        Time.timeScale = improvement;
         NoweOkno(menu);
         pauza = !pauza;
     }
 
-    public virtual void PauzaDotyk(UnityEngine.Touch dotyk, UnityEngine.Vector2 pozycja)
+    public virtual void PauzaDotyk(Touch dotyk, Vector2 pozycja)
     {
         // Only a new touch near the top-left corner counts: y above 0.85 and x below 0.1.
-        if (odliczanie && dotyk.phase == UnityEngine.TouchPhase.Began && !(pozycja.y <= 0.85f) && !(pozycja.x >= 0.1f)) Pauza();
+        if (odliczanie && dotyk.phase == TouchPhase.Began && !(pozycja.y <= 0.85f) && !(pozycja.x >= 0.1f)) Pauza();
     }
 
     public virtual void Wygrana()
@@ -106,22 +108,22 @@ public class Panel : UnityEngine.MonoBehaviour
         // Detaching the EventSystem keeps it active after okno[1] is hidden by NoweOkno.
         okno[1].transform.Find("EventSystem").transform.parent = null;
         int i = 3;
-        inputField = new UnityEngine.UI.InputField[3, 3];
+        inputField = new InputField[3, 3];
         bool wpisaneTime = false;
         if (czasWyniki.Length > 0) wpisaneTime = true;
         else czasWyniki = new float[3];
-        UnityEngine.Transform rodzic = okno[3].transform.GetChild(0);
+        Transform rodzic = okno[3].transform.GetChild(0);
         PrzygotowanieWynikow(rodzic, lokalnie);
         for (int k = 0; k < 3; k++)
         {
-            UnityEngine.Transform wynik = rodzic.GetChild(k);
+            Transform wynik = rodzic.GetChild(k);
             // With no preset targets, the three thresholds default to 1.0x, 1.1x and 1.4x this
             // run's time (k*k*0.1 + 1). A 100 s run gives 100, 110 and 140.
             if (!wpisaneTime) czasWyniki[k] = czas * (k * k * 0.1f + 1);
             string[] podzielony = PrzeliczanieNaMinuty(czasWyniki[k]);
             for (int j = 0; j < 3; j++)
             {
-                inputField[k, j] = wynik.GetChild(j).GetComponent<UnityEngine.UI.InputField>();
+                inputField[k, j] = wynik.GetChild(j).GetComponent<InputField>();
                 inputField[k, j].text = podzielony[j];
             }
             // i starts at 3 and drops once for each threshold the run meets or beats. Afterwards 0
@@ -130,28 +132,28 @@ public class Panel : UnityEngine.MonoBehaviour
             if (!(czas > czasWyniki[k])) i--;
         }
         string[] czasAktualny = PrzeliczanieNaMinuty(czas);
-        rodzic.GetChild(3).GetComponent<UnityEngine.UI.Text>().text = czasAktualny[0] + ":" + czasAktualny[1] + ":" + czasAktualny[2];
+        rodzic.GetChild(3).GetComponent<Text>().text = czasAktualny[0] + ":" + czasAktualny[1] + ":" + czasAktualny[2];
         if (!lokalnie)
         {
             if (wpisaneTime) if (!(czasWyniki[3] <= czas)) nowyRekord = true;
-                else rodzic.GetChild(3).GetComponent<UnityEngine.UI.Text>().color = UnityEngine.Color.grey;
-            UnityEngine.Transform obiektGTC = okno[3].transform.Find("GTC");
+                else rodzic.GetChild(3).GetComponent<Text>().color = Color.grey;
+            Transform obiektGTC = okno[3].transform.Find("GTC");
             StartCoroutine(GTC(obiektGTC));
             obiektGTC.gameObject.SetActive(true);
             okno[3].transform.Find("Oswietlenie").gameObject.SetActive(true);
             if (i < 3)
             {
-                obiektGTC.GetComponent<UnityEngine.Renderer>().material.color = MenuGlowne.kolor[i];
+                obiektGTC.GetComponent<Renderer>().material.color = MenuGlowne.kolor[i];
                 if (MenuGlowne.oknoKampania)
                 {
                     string klucz = MenuGlowne.etap + string.Empty + MenuGlowne.podkategoria + MenuGlowne.mapa;
-                    float rekord = UnityEngine.PlayerPrefs.GetFloat("W" + klucz);
+                    float rekord = PlayerPrefs.GetFloat("W" + klucz);
                     // A stored value of 0 means no best time exists yet for this stage key. The
                     // medal is stored only together with a new best time.
                     if (rekord == 0 || rekord > czas)
                     {
-                        UnityEngine.PlayerPrefs.SetInt("M" + klucz, i);
-                        UnityEngine.PlayerPrefs.SetFloat("W" + klucz, czas);
+                        PlayerPrefs.SetInt("M" + klucz, i);
+                        PlayerPrefs.SetFloat("W" + klucz, czas);
                     }
                 }
             }
@@ -159,48 +161,48 @@ public class Panel : UnityEngine.MonoBehaviour
         NoweOkno(3);
     }
 
-    public virtual void PrzygotowanieWynikow(UnityEngine.Transform rodzic, bool oknoEdytor)
+    public virtual void PrzygotowanieWynikow(Transform rodzic, bool oknoEdytor)
     {
-        UnityEngine.Transform wiersz1 = rodzic.GetChild(0);
-        UnityEngine.Transform kolumna1 = wiersz1.GetChild(0);
+        Transform wiersz1 = rodzic.GetChild(0);
+        Transform kolumna1 = wiersz1.GetChild(0);
         if (!oknoEdytor)
         {
-            kolumna1.GetComponent<UnityEngine.UI.InputField>().readOnly = true;
-            kolumna1.GetComponent<UnityEngine.UI.Image>().color = UnityEngine.Color.clear;
+            kolumna1.GetComponent<InputField>().readOnly = true;
+            kolumna1.GetComponent<Image>().color = Color.clear;
         }
         // Clones the first field twice to the right, 1.35 apart, and then the whole row twice
         // downward. The clones get indices 1 and 2 as both name and sibling order.
-        for (int i = 1; i <= 2; i++) NowyElementZero(kolumna1.gameObject, wiersz1, (UnityEngine.Vector2)(kolumna1.localPosition + (UnityEngine.Vector3)new UnityEngine.Vector2(i * 1.35f, 0)), i.ToString()).SetSiblingIndex(i);
-        for (int i = 1; i <= 2; i++) NowyElementZero(wiersz1.gameObject, rodzic, new UnityEngine.Vector2(0, -i), i.ToString()).SetSiblingIndex(i);
+        for (int i = 1; i <= 2; i++) NowyElementZero(kolumna1.gameObject, wiersz1, (Vector2)kolumna1.localPosition + new Vector2(i * 1.35f, 0), i.ToString()).SetSiblingIndex(i);
+        for (int i = 1; i <= 2; i++) NowyElementZero(wiersz1.gameObject, rodzic, new Vector2(0, -i), i.ToString()).SetSiblingIndex(i);
         for (int i = 0; i < 3; i++)
         {
-            foreach (UnityEngine.UI.Text tekst in rodzic.GetChild(i).GetComponentsInChildren<UnityEngine.UI.Text>())
+            foreach (Text tekst in rodzic.GetChild(i).GetComponentsInChildren<Text>())
             {
                 tekst.color = MenuGlowne.kolor[i];
             }
         }
     }
 
-    public virtual UnityEngine.Transform NowyElementZero(UnityEngine.GameObject obiekt, UnityEngine.Transform rodzic, UnityEngine.Vector2 pozycja, string nazwa)
+    public virtual Transform NowyElementZero(GameObject obiekt, Transform rodzic, Vector2 pozycja, string nazwa)
     {
-        UnityEngine.Transform instancja = UnityEngine.Object.Instantiate(obiekt).transform;
+        Transform instancja = Instantiate(obiekt).transform;
         instancja.SetParent(rodzic);
         instancja.localPosition = pozycja;
-        instancja.localRotation = UnityEngine.Quaternion.identity;
+        instancja.localRotation = Quaternion.identity;
         instancja.name = nazwa;
         return instancja;
     }
 
-    public virtual IEnumerator GTC(UnityEngine.Transform obiekt)
+    public virtual IEnumerator GTC(Transform obiekt)
     {
         while (true)
         {
-            yield return new UnityEngine.WaitForFixedUpdate();
-            obiekt.Rotate(UnityEngine.Vector3.forward * 0.8f);
+            yield return new WaitForFixedUpdate();
+            obiekt.Rotate(Vector3.forward * 0.8f);
         }
     }
 
-    public virtual void EdycjaWynikow(UnityEngine.Transform obiekt)
+    public virtual void EdycjaWynikow(Transform obiekt)
     {
         // Row and column indices come from the object names, which PrzygotowanieWynikow sets to
         // "1" and "2" on the clones.
@@ -306,23 +308,23 @@ public class Panel : UnityEngine.MonoBehaviour
         if (porownywanieWynik)
         {
             czas -= punktKontrolnyWynik[wynikId++];
-            UnityEngine.Color32 kolor;
+            Color32 kolor;
             if (czas < 0)
             {
-                kolor = new UnityEngine.Color32(147, 246, 0, 255);
+                kolor = new Color32(147, 246, 0, 255);
                 symbol = "-";
                 czas = -czas;
             }
             else
             {
-                kolor = new UnityEngine.Color32(190, 20, 20, 255);
+                kolor = new Color32(190, 20, 20, 255);
                 symbol = "+";
             }
             czasPunktKontrolny.color = kolor;
         }
         else
         {
-            UnityEngine.Color pelnyKolor = czasPunktKontrolny.color;
+            Color pelnyKolor = czasPunktKontrolny.color;
             pelnyKolor.a = 1;
             czasPunktKontrolny.color = pelnyKolor;
             symbol = string.Empty;
@@ -331,13 +333,13 @@ public class Panel : UnityEngine.MonoBehaviour
         czasPunktKontrolny.text = symbol + czasAktualny[0] + ":" + czasAktualny[1] + ":" + czasAktualny[2];
         // The split stays fully visible for 120 fixed steps, then fades out over 60 more, with
         // alpha going from 60/60 down to 1/60 before the text is disabled.
-        for (int i = 0; i < 120; i++) yield return new UnityEngine.WaitForFixedUpdate();
+        for (int i = 0; i < 120; i++) yield return new WaitForFixedUpdate();
         for (int i = 60; i > 0; i--)
         {
-            UnityEngine.Color aktualny = czasPunktKontrolny.color;
+            Color aktualny = czasPunktKontrolny.color;
             aktualny.a = i / 60f;
             czasPunktKontrolny.color = aktualny;
-            yield return new UnityEngine.WaitForFixedUpdate();
+            yield return new WaitForFixedUpdate();
         }
         czasPunktKontrolny.enabled = false;
     }
@@ -355,8 +357,8 @@ public class Panel : UnityEngine.MonoBehaviour
         if (kameraMaska) return;
         // Runs from FixedUpdate, so the camera closes 40% of the distance and 20% of the rotation
         // toward the target every physics step.
-        kamera.position = UnityEngine.Vector3.Lerp(kamera.position, punkt.position, 0.4f);
-        kamera.rotation = UnityEngine.Quaternion.Lerp(kamera.rotation, punkt.rotation, 0.2f);
+        kamera.position = Vector3.Lerp(kamera.position, punkt.position, 0.4f);
+        kamera.rotation = Quaternion.Lerp(kamera.rotation, punkt.rotation, 0.2f);
     }
 
     public virtual void ZmianaKamera()
@@ -365,7 +367,7 @@ public class Panel : UnityEngine.MonoBehaviour
         {
             punkt.localPosition = fizyka.pozycjaKamery;
             kamera.parent = null;
-            UnityEngine.PlayerPrefs.SetInt("TypKamera", 0);
+            PlayerPrefs.SetInt("TypKamera", 0);
         }
         else
         {
@@ -373,18 +375,18 @@ public class Panel : UnityEngine.MonoBehaviour
             kamera.parent = punkt;
             // Vector2.zero converts to a zero Vector3, which puts the camera exactly on the parent
             // point.
-            kamera.localPosition = UnityEngine.Vector2.zero;
-            UnityEngine.PlayerPrefs.SetInt("TypKamera", 1);
+            kamera.localPosition = Vector2.zero;
+            PlayerPrefs.SetInt("TypKamera", 1);
         }
         kameraMaska = !kameraMaska;
     }
 
-    public virtual void Enter(UnityEngine.UI.Text tekst)
+    public virtual void Enter(Text tekst)
     {
         MenuGlowne.EnterGlobalny(tekst);
     }
 
-    public virtual void Exit(UnityEngine.UI.Text tekst)
+    public virtual void Exit(Text tekst)
     {
         MenuGlowne.ExitGlobalny(tekst);
     }
