@@ -230,9 +230,9 @@ public class Edytor : MonoBehaviour
 		edytowany = Instantiate(obiekty[wybranyObiekt]).transform;
 		Collider[] ramki = edytowany.GetComponentsInChildren<Collider>();
 		// ramka //
-		for (int iii = 0; iii < ramki.Length; iii++)
+		for (int i = 0; i < ramki.Length; i++)
 		{
-			Component item = ramki[iii];
+			Component item = ramki[i];
 			// Layer 2 is Ignore Raycast, so the preview cannot hit its own colliders while the
 			// grid is sampled; the colliders are removed afterwards.
 			item.gameObject.layer = 2;
@@ -276,17 +276,17 @@ public class Edytor : MonoBehaviour
 				potwierdzenie.gameObject.SetActive(true);
 			}
 		}
-		for (int ii = 0; ii < ramki.Length; ii++)
+		for (int i = 0; i < ramki.Length; i++)
 		{
-			Component item = ramki[ii];
+			Component item = ramki[i];
 			Destroy(item);
 		}
 		// tablica kolorow //
 		List<Material> materialy = new List<Material>();
 		Renderer[] renderery = edytowany.GetComponentsInChildren<Renderer>();
-		for (int iiii = 0; iiii < renderery.Length; iiii++)
+		for (int i = 0; i < renderery.Length; i++)
 		{
-			foreach (Material material in renderery[iiii].materials)
+			foreach (Material material in renderery[i].materials)
 			{
 				materialy.Add(material);
 			}
@@ -297,16 +297,16 @@ public class Edytor : MonoBehaviour
 		tablicaMaterial = new Material[ilosc];
 		// The preview becomes semi-transparent at alpha 0.6; green keeps only the green channel
 		// and red adds 0.4 to the red one.
-		for (int ix = 0; ix < ilosc; ix++)
+		for (int i = 0; i < ilosc; i++)
 		{
-			Material mat = materialy[ix];
+			Material mat = materialy[i];
 			Color kolorMaterialu = mat.color;
 			kolorMaterialu.a = 0.6f;
 			mat.color = kolorMaterialu;
 			Color kol = mat.color;
-			tablicaKolorGreen[ix] = new Color(0, kol.g, 0, kol.a);
-			tablicaKolorRed[ix] = new Color(kol.r + 0.4f, 0, 0, kol.a);
-			tablicaMaterial[ix] = mat;
+			tablicaKolorGreen[i] = new Color(0, kol.g, 0, kol.a);
+			tablicaKolorRed[i] = new Color(kol.r + 0.4f, 0, 0, kol.a);
+			tablicaMaterial[i] = mat;
 			mat.shader = Shader.Find("Legacy Shaders/Transparent/Diffuse");
 		}
 		edytowany.rotation = Quaternion.Euler(0, obrot, 0);
@@ -413,14 +413,14 @@ public class Edytor : MonoBehaviour
 		}
 		// The collider's parent is taken as the placed piece, so map pieces are expected to hold
 		// their colliders one level down.
-		Transform pojazd = sasiedzi[0].transform.parent;
-		Destroy(pojazd.gameObject);
+		Transform element = sasiedzi[0].transform.parent;
+		Destroy(element.gameObject);
 		// Frees start/finish slots held by the removed piece; its name is still readable because
 		// Destroy takes effect at frame end.
-		ElementWspolne(pojazd.gameObject, true);
+		ElementWspolne(element.gameObject, true);
 		if (zapisywanie)
 		{
-			ZapisanieKroku(1, Int32.Parse(pojazd.name), pojazd.position, (int)Mathf.Round(pojazd.eulerAngles.y));
+			ZapisanieKroku(1, Int32.Parse(element.name), element.position, (int)Mathf.Round(element.eulerAngles.y));
 		}
 	}
 	public virtual void ZmianaPozycji(Vector3 pozycja)
@@ -595,12 +595,12 @@ public class Edytor : MonoBehaviour
 		// check and records no new step.
 		if ((krok[0] == 1))
 		{
-			int obiek = wybranyObiekt;
+			int obiekt = wybranyObiekt;
 			float zwrot = obrot;
 			wybranyObiekt = krok[1];
 			obrot = krok[5];
 			NowyElement(pozycjaPrzywracania, false);
-			wybranyObiekt = obiek;
+			wybranyObiekt = obiekt;
 			obrot = zwrot;
 		}
 		else
@@ -733,8 +733,8 @@ public class Edytor : MonoBehaviour
 					mnoznik = 0.1f;
 				}
 				Vector2 predkosc = dotyk.deltaPosition * mnoznik;
-				float tng = ((kameraRozmiar / 60) * 0.025f) * dpi;
-				kameraObiekt.position = kameraObiekt.position - (predkosc.x * tng * punktObiekt.right + predkosc.y * tng * punktObiekt.forward);
+				float skala = ((kameraRozmiar / 60) * 0.025f) * dpi;
+				kameraObiekt.position = kameraObiekt.position - (predkosc.x * skala * punktObiekt.right + predkosc.y * skala * punktObiekt.forward);
 				// okres is a frame countdown; a tap is accepted only once it reaches zero, so
 				// lifting a finger after a pan, pinch or window change is not taken as a tap.
 				okres = 4;
@@ -822,12 +822,12 @@ public class Edytor : MonoBehaviour
 	}
 	public virtual void Cofnij()
 	{
-		int naturalna = aktywnosc.Count;
-		if ((naturalna == 0))
+		int ilosc = aktywnosc.Count;
+		if ((ilosc == 0))
 		{
 			return;
 		}
-		int index = aktywnosc[(naturalna - 1)];
+		int index = aktywnosc[(ilosc - 1)];
 		NoweOkno(index);
 		aktywnosc.Remove(index);
 	}
@@ -910,7 +910,7 @@ public class Edytor : MonoBehaviour
 		{
 			System.IO.File.Delete(sciezka);
 		}
-		List<GameObject> pojazdyUsun = new List<GameObject>();
+		List<GameObject> duplikaty = new List<GameObject>();
 		// Drops later duplicates that share name, position and rotation with an earlier piece,
 		// keeping the first. They are unparented before Destroy so that GetChild(i) below only
 		// sees the pieces that remain.
@@ -922,16 +922,16 @@ public class Edytor : MonoBehaviour
 				Transform test2 = mapa.GetChild(i4);
 				if ((test2.name == test.name) && (test2.position == test.position) && (test2.rotation == test.rotation))
 				{
-					pojazdyUsun.Add(test.gameObject);
+					duplikaty.Add(test.gameObject);
 					break;
 				}
 			}
 		}
-		ilosc -= pojazdyUsun.Count;
-		foreach (GameObject pojazd in pojazdyUsun)
+		ilosc -= duplikaty.Count;
+		foreach (GameObject duplikat in duplikaty)
 		{
-			pojazd.transform.parent = null;
-			Destroy(pojazd);
+			duplikat.transform.parent = null;
+			Destroy(duplikat);
 		}
 		System.IO.StreamWriter zapis = System.IO.File.CreateText(sciezka);
 		int numer;

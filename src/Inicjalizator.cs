@@ -284,7 +284,7 @@ for(int x = zasieg[0]; x < zasieg[2]; x++)
 	
 
 int[] rotacje = {90,180,0,270};
-Vector3[] kelvin = {Vector3.forward, Vector3.right, -Vector3.right, -Vector3.forward};
+Vector3[] kierunki = {Vector3.forward, Vector3.right, -Vector3.right, -Vector3.forward};
 zasieg[0]-=3;
 zasieg[1]-=3;
 zasieg[2]+=2;
@@ -296,12 +296,12 @@ for(int r = 0; r < 2; r++)
 	// Mathf.Repeat(indeks-1,4) takes the previous rotation; indeks 0 gives 270.
 	Transform rampy = Instantiate(platformy[1], pozycja, Quaternion.Euler(0,rotacje[(int) Mathf.Repeat(indeks-1,4)],0)).transform;
 	rampy.parent = rodzic;
-	pozycja+=kelvin[indeks]*100*1.25f; 
+	pozycja+=kierunki[indeks]*100*1.25f; 
 	int dlugosc = granice[(k+r+1)%2];
 		for(int d = 0; d < dlugosc; d++)
 		{
 		Instantiate(platformy[2], pozycja, Quaternion.Euler(0,rotacje[indeks],0)).transform.parent = rodzic;
-		pozycja+=kelvin[indeks]*200;
+		pozycja+=kierunki[indeks]*200;
 		}
 	indeks++;
 	}
@@ -332,9 +332,9 @@ ilosc++;
 }
 if(ilosc > 0)
 {
-Transform kulfo = Instantiate(plyta, pozycjaPlyty, Quaternion.Euler(-90,0,0)).transform;
-kulfo.parent = rodzic;
-kulfo.localScale = new Vector3(kulfo.localScale.x,kulfo.localScale.y,kulfo.localScale.z*ilosc);
+Transform podpora = Instantiate(plyta, pozycjaPlyty, Quaternion.Euler(-90,0,0)).transform;
+podpora.parent = rodzic;
+podpora.localScale = new Vector3(podpora.localScale.x,podpora.localScale.y,podpora.localScale.z*ilosc);
 plytyLista.Add(new Vector3(pozycjaPlyty.x,0,pozycjaPlyty.z));
 }
 plyty.gameObject.SetActive(true);

@@ -82,14 +82,14 @@ public class Panel : MonoBehaviour
 
     public virtual void Pauza()
     {
-        int improvement = 0;
+        int skalaCzasu = 0;
         int menu = 0;
-        if (pauza) improvement = 1;
+        if (pauza) skalaCzasu = 1;
         else if (!odliczanie) menu = 2;
         else menu = 1;
         // Time stops (scale 0) when pausing and resumes (scale 1) when unpausing. Unpausing
         // switches back to window 0.
-        Time.timeScale = improvement;
+        Time.timeScale = skalaCzasu;
         NoweOkno(menu);
         pauza = !pauza;
     }

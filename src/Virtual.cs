@@ -66,7 +66,7 @@ public class Virtual : MonoBehaviour {
 			}
 			else if (dot.phase == TouchPhase.Ended)
 				if (istnieje && skrypt.x > 0 && skrypt.x != i)
-					StartCoroutine (X());
+					StartCoroutine (PrzesuniecieDotyku());
 			
 			if (vektor.y < 0.4f){
 				//Gdy dotkniecie znajduje sie z prawej i dolnej strony
@@ -83,7 +83,7 @@ public class Virtual : MonoBehaviour {
 	}
     
     
-    public virtual IEnumerator  X (){
+    public virtual IEnumerator  PrzesuniecieDotyku (){
 		// Waits until the end of the frame, and the wheel may already be destroyed by then.
 		yield return new WaitForEndOfFrame();
 		if (!skrypt) yield break;
