@@ -21,7 +21,7 @@ public class Dzwiek : MonoBehaviour
             // Type 1 stops the music and starts nothing new.
             return;
         } else if (rodzaj == 2) {
-            int losowy = default(int);
+            int losowy;
             while (true) {
                 // Draws again until the track differs from the last one, unless there is at most
                 // one track.

@@ -354,11 +354,9 @@ public class Edytor : MonoBehaviour
 	}
 	public virtual void ElementKolor(Color[] kolor)
 	{
-		int i = 0;
 		for (int m = 0; m < tablicaMaterial.Length; m++)
 		{
-			tablicaMaterial[m].color = kolor[i];
-			i++;
+			tablicaMaterial[m].color = kolor[m];
 		}
 	}
 	public virtual void NowyElement(Vector3 pozycja, bool zapisywanie)
@@ -376,7 +374,6 @@ public class Edytor : MonoBehaviour
 			return;
 		}
 		RaycastHit budynek;
-		budynek = default(RaycastHit);
 		// Buildings snap to the surface below, rounded to eighths: a hit at 2.3 gives
 		// round(18.4)/8 = 2.25. With no hit they sit at 0.
 		if (Budynek())
@@ -515,15 +512,13 @@ public class Edytor : MonoBehaviour
 					}
 				}
 				wysokosc = sprawdzWysokosc;
-				float sprawdzPozycjaY = kameraObiekt.position.y + wartosc;
 				Vector3 pozycjaKamery = kameraObiekt.position;
-				pozycjaKamery.y = sprawdzPozycjaY;
+				pozycjaKamery.y += wartosc;
 				kameraObiekt.position = pozycjaKamery;
 				if (edytowany)
 				{
-					float nowaY = edytowany.position.y + wartosc;
 					Vector3 pozycjaEdytowanego = edytowany.position;
-					pozycjaEdytowanego.y = nowaY;
+					pozycjaEdytowanego.y += wartosc;
 					edytowany.position = pozycjaEdytowanego;
 					ZmianaPozycji(edytowany.position);
 				}
@@ -612,8 +607,8 @@ public class Edytor : MonoBehaviour
 	public virtual void ObracanieKamera(Transform obiekt)
 	{
 		Vector3 punkt = punktObiekt.position;
-		float wartoscObrotu = default(float);
-		Vector3 wektor = default(Vector3);
+		float wartoscObrotu = 0;
+		Vector3 wektor = Vector3.zero;
 		if (obiekt && (obiekt.name != "Domyslne"))
 		{
 			wartoscObrotu = Int32.Parse(obiekt.name);
@@ -647,9 +642,8 @@ public class Edytor : MonoBehaviour
 		obrotKameraTekst[1].text = Convert.ToString(kameraOs.y) + "°";
 		kameraObiekt.RotateAround(punkt, wektor, wartoscObrotu);
 		kameraObiekt.rotation = Quaternion.Euler(kameraOs.x, kameraOs.y, 0);
-		float osX = -kameraOs.x;
 		Vector3 katy = punktObiekt.localEulerAngles;
-		katy.x = osX;
+		katy.x = -kameraOs.x;
 		punktObiekt.localEulerAngles = katy;
 	}
 	public virtual void Myszka()
@@ -690,24 +684,14 @@ public class Edytor : MonoBehaviour
 	}
 	public virtual bool WarunekLimit(Vector2 pozycja)
 	{
-		int wynik;
 		// Screen areas below 17% height or in the top-right corner (above 80% height and right of
 		// 85% width) belong to the UI and ignore input.
-		if ((pozycja.y < limitDol) || ((pozycja.y > limitGora) && (pozycja.x > limitPrawo)))
-		{
-			wynik = 0;
-		}
-		else
-		{
-			wynik = 1;
-		}
-		return wynik != 0;
+		return !((pozycja.y < limitDol) || ((pozycja.y > limitGora) && (pozycja.x > limitPrawo)));
 	}
 	public virtual Vector3 WskazanyPunkt(Vector2 pozycja)
 	{
 		Ray wskaznik = Camera.main.ScreenPointToRay(pozycja);
 		RaycastHit sensor;
-		sensor = default(RaycastHit);
 		Physics.Raycast(wskaznik, out sensor, float.PositiveInfinity, maskaSensor);
 		Vector3 punkt = sensor.point;
 		return new Vector3(Mathf.Round(punkt.x), wysokosc, Mathf.Round(punkt.z));
@@ -833,13 +817,11 @@ public class Edytor : MonoBehaviour
 	}
 	public static int[] TablicaINT(string tekst)
 	{
-		string[] zmienne = tekst.Split(";"[0]);
+		string[] zmienne = tekst.Split(';');
 		int[] tablica = new int[zmienne.Length];
-		int i = 0;
 		for (int j = 0; j < zmienne.Length; j++)
 		{
-			tablica[i] = Int32.Parse(zmienne[j]);
-			i++;
+			tablica[j] = Int32.Parse(zmienne[j]);
 		}
 		return tablica;
 	}
@@ -935,7 +917,6 @@ public class Edytor : MonoBehaviour
 		}
 		System.IO.StreamWriter zapis = System.IO.File.CreateText(sciezka);
 		int numer;
-		numer = default(int);
 		// Count plus one, because the loader starts reading pieces at line 1 and stops before this
 		// value.
 		zapis.Write((ilosc + 1) + "\n");
@@ -988,12 +969,12 @@ public class Edytor : MonoBehaviour
 			return;
 		}
 		System.IO.StreamReader czyt = System.IO.File.OpenText(sciezka);
-		string[] zawartosc = czyt.ReadToEnd().Split("\n"[0]);
+		string[] zawartosc = czyt.ReadToEnd().Split('\n');
 		czyt.Close();
 		GameObject[] koniec = new GameObject[2];
 		int i = WczytywanieWspolne(true, zawartosc, obiekty, mapa, koniec, null);
 		// The description line holds three texts, the bounds, the car and wyslana, in that order.
-		string[] opisLinia = zawartosc[i].Split(";"[0]);
+		string[] opisLinia = zawartosc[i].Split(';');
 		i++;
 		for (int x = 0; x < 3; x++)
 		{
@@ -1022,7 +1003,6 @@ public class Edytor : MonoBehaviour
 	public virtual bool ElementWspolne(GameObject obiekt, bool usun)
 	{
 		int nazwaINT;
-		nazwaINT = default(int);
 		string[] punkty = new string []{"start", "finish"};
 		string nazwa = obiekt.transform.GetChild(0).name;
 		if (((nazwa.Length == 1) && Int32.TryParse(nazwa, out nazwaINT)))

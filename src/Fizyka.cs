@@ -129,12 +129,11 @@ public class Fizyka : MonoBehaviour {
 		//Tworzymy model przesunięty o pozycję ostatniego elementu, by pojazd dobrze skręcał
 		//Tworzymy tez punkt,za którym podąża kamera
 		model = new GameObject().transform;
-		Transform model2 = model;
-		model2.name="Model";
-		model2.parent=transform;
+		model.name="Model";
+		model.parent=transform;
 		// Model is shifted back by roznica and Dziecko forward by the same amount, so parts keep
 		// their place while Model can rotate about the last element.
-		model2.localPosition=new Vector3(0,0,-roznica);
+		model.localPosition=new Vector3(0,0,-roznica);
 		
 		Transform dziecko = new GameObject().transform;
 		dziecko.name="Dziecko";//Nowy rodzic z transformami obiektów
@@ -184,7 +183,7 @@ public class Fizyka : MonoBehaviour {
 			col.size=wektor;
 			// Shifts the trigger half its depth outward, forward for the front bumper and backward
 			// for the rear, so it sticks out from the body.
-			float wartosc = wektor.z*kolejnoscLiczb[i]*0.5f;	Vector3 wektor2=col.center;		 wektor2.z=wartosc;			 			col.center=wektor2;
+			Vector3 wektor2=col.center;		 wektor2.z=wektor.z*kolejnoscLiczb[i]*0.5f;			 			col.center=wektor2;
 			
 			col.isTrigger=true;
 			newZderzak.gameObject.layer = 9;
@@ -197,13 +196,12 @@ public class Fizyka : MonoBehaviour {
 		//Tworzenie zderzaków z boku
 		//Jeżeli poslizgPodatnosc jest różna od 0 to tworzymy te zderzaki z boku
 		if(poslizgPodatnosc!=0) {
-			kolejnoscPoz=new float[]{maxBounds.max.z,maxBounds.min.z};
 			for (int i=0;i<2;i++) {
 				Transform newZderzak = new GameObject().transform;
 				newZderzak.parent=dziecko;
 				newZderzak.localPosition=new Vector3(extents.x*kolejnoscLiczb[i],0,0);
 				
-				float wartosc = maxBounds.center.y;	Vector3 wektor=newZderzak.position;		wektor.y=wartosc;		newZderzak.position=wektor;
+				Vector3 wektor=newZderzak.position;		wektor.y=maxBounds.center.y;		newZderzak.position=wektor;
 				newZderzak.localRotation=Quaternion.Euler(0,90,90);
 				wektor = new Vector3(extents.z*0.8f,extents.x*8,extents.y)*0.4f;		
 				BoxCollider col = newZderzak.gameObject.AddComponent<BoxCollider>();
@@ -230,7 +228,7 @@ public class Fizyka : MonoBehaviour {
 			t[i+1].parent=k;//Model k
 			// The wheel mesh sits at the centre of its new holder k; the holder carries position
 			// and steering, the mesh carries the rolling spin.
-			t[i+1].localPosition=Vector2.zero;
+			t[i+1].localPosition=Vector3.zero;
 			
 			//Dodajemy collider koła
 			k.gameObject.AddComponent<SphereCollider>().radius = maxBounds.extents.y;		kolo[i]=k;//Referencja
@@ -337,7 +335,7 @@ public class Fizyka : MonoBehaviour {
 		if(!(blokowanieKol && hamulec && speed>=0)) {Skret(kierunek*skretPredkosc*prawoLewo);obrotKola=Mathf.Clamp(obrotKola+kierunkiem,-skretPromienSuma,skretPromienSuma);}
 		
 		//Obracamy przednie koła
-		for(int i=0;i<2;i++)  {float tmp = obrotKola;		 Vector3 wektor=kolo[i].localEulerAngles;		 wektor.y=tmp;		 kolo[i].localEulerAngles=wektor;	      }
+		for(int i=0;i<2;i++)  {Vector3 wektor=kolo[i].localEulerAngles;		 wektor.y=obrotKola;		 kolo[i].localEulerAngles=wektor;	      }
 
 		//Gdy samochód stoi, kończymy
 		if(speed==0) return;
@@ -450,10 +448,9 @@ public class Fizyka : MonoBehaviour {
 	//Obliczamy przesunięcie koła w stosunku do odległości od ziemi
 	public void Kolo(int i,float wartosc) {
 		//Przesuwamy koła lokalnie
-		float querter=szerokoscKolaJednaCzwarta;
 		// A positive distance lowers the wheel toward the ground, a negative one raises it,
 		// limited to one quarter width either way.
-		lokalnaWysokoscKolo=Mathf.Clamp(-wartosc,-querter,querter);
+		lokalnaWysokoscKolo=Mathf.Clamp(-wartosc,-szerokoscKolaJednaCzwarta,szerokoscKolaJednaCzwarta);
 		Vector3 wektor = kolo[i].localPosition;
 		wektor.y = lokalnaWysokoscKolo;
 		kolo[i].localPosition = wektor;
@@ -484,7 +481,7 @@ public class Fizyka : MonoBehaviour {
 		 return obrot;
 	}
 	//Kąt nachylenia w stopniach
-	public float ObrotSinus(Vector2 dlugosc) =>  57.29578f* Mathf.Asin(dlugosc.x/dlugosc.y);
+	public float ObrotSinus(Vector2 dlugosc) =>  Mathf.Rad2Deg* Mathf.Asin(dlugosc.x/dlugosc.y);
 	
 
 	//Oporu Powietrza

@@ -23,7 +23,7 @@ public class Fps : MonoBehaviour {
 		if( timeleft <= 0.0 )
 		{
 			// Shows the average every updateInterval seconds with two decimals.
-			tekst.text=string.Empty+(accum/frames).ToString("f2");
+			tekst.text=(accum/frames).ToString("f2");
 			timeleft = updateInterval;
 			accum = 0;
 			frames = 0;

@@ -22,7 +22,7 @@ public class Funkcje : MonoBehaviour {
 					}
 					string wczytanieText=wczytanie.text;
 					//Dzielimy plik na linie
-					string[] lista=wczytanieText.Split("\n"[0]);
+					string[] lista=wczytanieText.Split('\n');
 					//Ilosc pkt
 					int pkt=int.Parse(lista[0]);
 					//Tworzenie nowego pliku .txt z wysokosciami x4
@@ -32,7 +32,7 @@ public class Funkcje : MonoBehaviour {
 					// are lines 1 to pkt.
 					for(;k<=pkt;k++) {
 						//Oddzielamy wartosci x;y;z
-						string[] wartosc=lista[k].Split(";"[0]);
+						string[] wartosc=lista[k].Split(';');
 						string zmien=string.Empty;
 						//Jeden punkt x,y,z
 						for(int h=0;h<wartosc.Length;h++) {

@@ -30,7 +30,7 @@ public virtual IEnumerator Start ()
 	
 	System.IO.StreamReader plik = System.IO.File.OpenText(sciezka);
 	// Lines are split on '\n' only, so a trailing '\r' from CRLF files stays on each line.
-	string[] zawartosc = plik.ReadToEnd().Split("\n"[0]);
+	string[] zawartosc = plik.ReadToEnd().Split('\n');
 	plik.Close();
 	
 	GameObject[] koniec = new GameObject[3];
@@ -47,7 +47,7 @@ public virtual IEnumerator Start ()
 	// an array one slot longer than its entries.
 	if(++linijka < ilosc)
 	{
-	string[] czlon = zawartosc[linijka].Split(";"[0]);
+	string[] czlon = zawartosc[linijka].Split(';');
 	panel.czasWyniki = new float[4];
 	for(int x = 0;  x < 4; x++) 
     panel.czasWyniki[x] = float.Parse (czlon[x]);
@@ -55,7 +55,7 @@ public virtual IEnumerator Start ()
 	if(++linijka < ilosc)
 	{
 	panel.porownywanieWynik = true;
-	czlon = zawartosc[linijka].Split(";"[0]);
+	czlon = zawartosc[linijka].Split(';');
 	int liczba = czlon.Length;
     panel.punktKontrolnyWynik = new float[liczba+1];
     for(int x = 0; x < liczba; x++) 

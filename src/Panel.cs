@@ -237,7 +237,7 @@ public class Panel : MonoBehaviour
     {
         StreamReader plik = File.OpenText(MenuGlowne.sciezka);
         string wszystko = plik.ReadToEnd();
-        string[] linie = wszystko.Split("\n"[0]);
+        string[] linie = wszystko.Split('\n');
         // The first line holds a count. That count plus one leading lines are copied back
         // unchanged, and the result line is written after them.
         int iloscMap = int.Parse(linie[0]) + 1;
@@ -265,9 +265,8 @@ public class Panel : MonoBehaviour
 
     public virtual void PunktKontrolny(int id)
     {
-        bool linia = default;
         // A negative id marks the start/finish line rather than a checkpoint.
-        if (id < 0) linia = true;
+        bool linia = id < 0;
         if (!linia)
         {
             if (punktyKontrolne[id]) return;
@@ -373,9 +372,7 @@ public class Panel : MonoBehaviour
         {
             punkt.localPosition = fizyka.pozycjaKameryMaska;
             kamera.parent = punkt;
-            // Vector2.zero converts to a zero Vector3, which puts the camera exactly on the parent
-            // point.
-            kamera.localPosition = Vector2.zero;
+            kamera.localPosition = Vector3.zero;
             PlayerPrefs.SetInt("TypKamera", 1);
         }
         kameraMaska = !kameraMaska;

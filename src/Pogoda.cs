@@ -178,15 +178,13 @@ public class Pogoda : MonoBehaviour{
 		//Obracaj swiatla co klatke fizyki w zaleznosci od kata (-kat lub +kat)
 		for (float i = 0; i < warunek; i += dodatnia){
 			yield return new WaitForFixedUpdate();
-			float a = swiatla.localEulerAngles.x + wartosc;
 			Vector3 b = swiatla.localEulerAngles;
-			b.x = a;
+			b.x += wartosc;
 			swiatla.localEulerAngles = b;
 		}
 
-		float k = -90 + kat;
 		Vector3 d = swiatla.localEulerAngles;
-		d.x = k;
+		d.x = -90 + kat;
 		swiatla.localEulerAngles = d;
 	}
 

@@ -62,7 +62,7 @@ public class Virtual : MonoBehaviour {
 					skrypt.panel = this;
 				}
 				else if (istnieje && skrypt.zmiana)
-					skrypt.x = skrypt.x + 1;
+					skrypt.x++;
 			}
 			else if (dot.phase == TouchPhase.Ended)
 				if (istnieje && skrypt.x > 0 && skrypt.x != i)
@@ -87,7 +87,7 @@ public class Virtual : MonoBehaviour {
 		// Waits until the end of the frame, and the wheel may already be destroyed by then.
 		yield return new WaitForEndOfFrame();
 		if (!skrypt) yield break;
-		skrypt.x = skrypt.x - 1;
+		skrypt.x--;
 		skrypt.zmiana = true;
 	}
 }

@@ -41,11 +41,11 @@ public class WideoPromocyjne : MonoBehaviour
 
 		// With no file, this run records the car's path. With a file, Fizyka is disabled so the
 		// replayed positions alone move the car.
-		if(!System.IO.File.Exists("Zapis.txt"))zapisuj = true;
+		if(!File.Exists("Zapis.txt"))zapisuj = true;
 		else
 		{
-			StreamReader plik = System.IO.File.OpenText("Zapis.txt");
-			dane = plik.ReadToEnd().Split("\n"[0]);
+			StreamReader plik = File.OpenText("Zapis.txt");
+			dane = plik.ReadToEnd().Split('\n');
 			// The first line holds the frame count and each later line is one frame, so replay
 			// starts at index 1.
 			granica = int.Parse(dane[0]);
@@ -124,8 +124,7 @@ public class WideoPromocyjne : MonoBehaviour
 
 		punkt.localPosition = auto.GetComponent<Fizyka>().pozycjaKameryMaska;
 		kamera.parent = punkt;
-		// Vector2.zero converts implicitly to a zero Vector3.
-		kamera.localPosition = Vector2.zero;
+		kamera.localPosition = Vector3.zero;
 		kamera.localRotation = Quaternion.identity;
 
 		while(!Test(new Vector3(135,0,-175),new Vector3(155,0,-175)))yield return new WaitForFixedUpdate();
@@ -151,7 +150,7 @@ public class WideoPromocyjne : MonoBehaviour
 		}
 		punkt.localPosition = auto.GetComponent<Fizyka>().pozycjaKameryMaska;
 		kamera.parent = punkt;
-		kamera.localPosition = Vector2.zero;
+		kamera.localPosition = Vector3.zero;
 		kamera.localRotation = Quaternion.identity;
 
 		while(!Test(new Vector3(-25,0,-94),new Vector3(-5,0,-94)))yield return new WaitForFixedUpdate();
@@ -178,7 +177,7 @@ public class WideoPromocyjne : MonoBehaviour
 			{
 				// Replay stops advancing once id passes the stored count.
 				if(granica < id)return;
-				string[] lokalna = dane[id].Split(";"[0]);
+				string[] lokalna = dane[id].Split(';');
 				auto.GetComponent<Rigidbody>().position = new Vector3(float.Parse(lokalna[0]),float.Parse(lokalna[1]),float.Parse(lokalna[2]));
 				auto.rotation = new Quaternion(float.Parse(lokalna[3]),float.Parse(lokalna[4]),float.Parse(lokalna[5]),float.Parse(lokalna[6]));
 				id++;
@@ -192,7 +191,7 @@ public class WideoPromocyjne : MonoBehaviour
 	public void OnApplicationQuit()
 	{
 		if(!zapisuj)return;
-		StreamWriter plik = System.IO.File.CreateText("Zapis.txt");
+		StreamWriter plik = File.CreateText("Zapis.txt");
 		int ile = pozycja.Count;
 		plik.Write(ile + "\n");
 		for(int i = 0;i < ile;i++)
