@@ -401,8 +401,4 @@ return true;
 }
 return false;
 }
-
-public virtual void Main()
-{
-}
 }

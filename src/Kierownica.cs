@@ -59,8 +59,4 @@ public class Kierownica : MonoBehaviour
     panel.istnieje = false;
     Destroy(this.gameObject);
     }
-    
-    public virtual void Main()
-    {
-    }
 }

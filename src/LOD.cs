@@ -1,11 +1,8 @@
 using UnityEngine;
 /// <summary>
-/// Adds no behaviour; Main is empty.
+/// Adds no behaviour.
 /// </summary>
 [System.Serializable]
 public class LOD : MonoBehaviour
 {
-public virtual void Main()
-{
-}
 }

@@ -62,7 +62,4 @@ public class Miasto : MonoBehaviour
         if ((nazwa.Contains("Skrzyzowanie") != true) && (nazwa.Contains("Zakret") != true) && (nazwa.Contains("Rondo") != true)) return false;
         return true;
     }
-    public virtual void Main()
-    {
-    }
 }

@@ -6,7 +6,4 @@ public class Miejsce : MonoBehaviour
     /// Set by Miasto: one reached junction-type piece per touching neighbour whose road leads to one.
     /// </summary>
     public Transform[] polaczenie;
-    public virtual void Main()
-    {
-    }
 }

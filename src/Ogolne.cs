@@ -8,7 +8,4 @@ public class Ogolne : MonoBehaviour
     public Zasoby zasoby;
     public GameObject[] auto;
     public Vector2[] autaEtap;
-    public virtual void Main()
-    {
-    }
 }

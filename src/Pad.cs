@@ -14,7 +14,4 @@ public class Pad : MonoBehaviour
         fizyka.gaz = Input.GetButton("A");
         fizyka.hamulec = Input.GetButton("X");
     }
-    public virtual void Main()
-    {
-    }
 }
