@@ -271,7 +271,7 @@ public class Edytor : MonoBehaviour
 			potwierdzenie.localScale = potwierdzenie.localScale * 10;
 			// Uses the last test point; if the prefab produced none, this index is −1.
 			potwierdzenie.localPosition = new Vector2(punktyTestL[(punktyTestL.Count - 1)].localPosition.x + 10, 0);
-			if (!(potwierdzenie.gameObject.activeSelf))
+			if (!potwierdzenie.gameObject.activeSelf)
 			{
 				potwierdzenie.gameObject.SetActive(true);
 			}
@@ -326,7 +326,7 @@ public class Edytor : MonoBehaviour
 	/// </summary>
 	public virtual void PrzemieszczaniePotwierdzenia()
 	{
-		if (!(potwierdzenie))
+		if (!potwierdzenie)
 		{
 			return;
 		}
@@ -344,7 +344,7 @@ public class Edytor : MonoBehaviour
 					break;
 				}
 			}
-			if (!(blad))
+			if (!blad)
 			{
 				break;
 			}
@@ -396,7 +396,7 @@ public class Edytor : MonoBehaviour
 		{
 			ZapisanieKroku(0, wybranyObiekt, pozycja, (int)obrot);
 		}
-		if (!(edytor))
+		if (!edytor)
 		{
 			ZmianaPozycji(pozycja);
 		}
@@ -404,7 +404,7 @@ public class Edytor : MonoBehaviour
 	public virtual void UsunElement(Vector3 pozycja, bool zapisywanie)
 	{
 		Collider[] sasiedzi = Physics.OverlapSphere(pozycja, 0.44f, maskaOtoczenie);
-		if ((sasiedzi.Length == 0))
+		if (sasiedzi.Length == 0)
 		{
 			return;
 		}
@@ -422,7 +422,7 @@ public class Edytor : MonoBehaviour
 	}
 	public virtual void ZmianaPozycji(Vector3 pozycja)
 	{
-		if (!(edytowany))
+		if (!edytowany)
 		{
 			return;
 		}
@@ -440,7 +440,7 @@ public class Edytor : MonoBehaviour
 			}
 		}
 		// Recolours only when the blocked state changes.
-		if ((odmowaZezwolenia == blad))
+		if (odmowaZezwolenia == blad)
 		{
 			return;
 		}
@@ -458,7 +458,7 @@ public class Edytor : MonoBehaviour
 	{
 		// Buildings are pieces with an index above 166 in world 1; they skip the overlap check and
 		// snap to terrain.
-		return ((etap == 1) && (wybranyObiekt > 166));
+		return (etap == 1) && (wybranyObiekt > 166);
 	}
 	/// <summary>
 	/// Rotation wraps from 360 to 0 and from below 0 to 270, so it assumes steps of 90.
@@ -496,9 +496,9 @@ public class Edytor : MonoBehaviour
 		}
 		else
 		{
-			if ((sprawdzWysokosc >= 0))
+			if (sprawdzWysokosc >= 0)
 			{
-				if ((sprawdzWysokosc == 0))
+				if (sprawdzWysokosc == 0)
 				{
 					strzalkaDolObraz.color = kolorDezaktywnosc;
 				}
@@ -506,7 +506,7 @@ public class Edytor : MonoBehaviour
 				{
 					// The down arrow is enabled again only when leaving level 0, that is at
 					// exactly one step up.
-					if ((sprawdzWysokosc == wysokoscMnoznik))
+					if (sprawdzWysokosc == wysokoscMnoznik)
 					{
 						strzalkaDolObraz.color = kolorAktywnosc;
 					}
@@ -550,11 +550,11 @@ public class Edytor : MonoBehaviour
 		{
 			edytowany.gameObject.SetActive(bulldozer);
 		}
-		bulldozer = !(bulldozer);
+		bulldozer = !bulldozer;
 	}
 	public virtual void ZapisanieKroku(int id, int i, Vector3 pozycja, int zwrot)
 	{
-		if ((kroki.Count == 0))
+		if (kroki.Count == 0)
 		{
 			przywracanieObraz.color = kolorAktywnosc;
 		}
@@ -563,7 +563,7 @@ public class Edytor : MonoBehaviour
 		// whole because WskazanyPunkt rounds them.
 		kroki.Add(id + ";" + i + ";" + pozycja.x + ";" + (pozycja.y * 8) + ";" + pozycja.z + ";" + zwrot);
 		// Keeps at most 14 undo steps; the oldest is dropped once the 15th is added.
-		if ((kroki.Count == 15))
+		if (kroki.Count == 15)
 		{
 			kroki.RemoveAt(0);
 		}
@@ -588,7 +588,7 @@ public class Edytor : MonoBehaviour
 		Vector3 pozycjaPrzywracania = new Vector3(krok[2], krok[3] * 0.125f, krok[4]);
 		// Placement goes through NowyElement with saving off, so it skips the blocked/unselected
 		// check and records no new step.
-		if ((krok[0] == 1))
+		if (krok[0] == 1)
 		{
 			int obiekt = wybranyObiekt;
 			float zwrot = obrot;
@@ -613,7 +613,7 @@ public class Edytor : MonoBehaviour
 		{
 			wartoscObrotu = Int32.Parse(obiekt.name);
 			wektor = Vector3.up;
-			if ((obiekt.parent.name == "X"))
+			if (obiekt.parent.name == "X")
 			{
 				// Tilt stays within 45–90 degrees; presses that would leave the range are ignored
 				// before any rotation.
@@ -651,7 +651,7 @@ public class Edytor : MonoBehaviour
 		Vector3 mysza = Input.mousePosition;
 		kameraObiekt.position = kameraObiekt.position + (Input.GetAxis("LewyX") * punktObiekt.right + Input.GetAxis("LewyY") * punktObiekt.forward);
 		float scroll = Input.mouseScrollDelta.y;
-		if ((scroll != 0))
+		if (scroll != 0)
 		{
 			kameraRozmiar = Mathf.Clamp(kameraRozmiar - (scroll * 5), 10, 60);
 			kamera.fieldOfView = kameraRozmiar;
@@ -662,7 +662,7 @@ public class Edytor : MonoBehaviour
 			return;
 		}
 		Vector3 pozycjaWskazania = WskazanyPunkt(mysza);
-		if (!(bulldozer))
+		if (!bulldozer)
 		{
 			ZmianaPozycji(pozycjaWskazania);
 		}
@@ -704,7 +704,7 @@ public class Edytor : MonoBehaviour
 		{
 			return;
 		}
-		if ((dotyk.phase == TouchPhase.Moved))
+		if (dotyk.phase == TouchPhase.Moved)
 		{
 			// Drags shorter than 0.75 inch per frame do not pan. The speed is rescaled by frame
 			// time versus touch time, with 0.1 when that ratio is unusable; the pan shrinks with a
@@ -782,7 +782,7 @@ public class Edytor : MonoBehaviour
 		if (stareOkno >= 0)
 		{
 			okno[stareOkno].SetActive(false);
-			if ((i > stareOkno))
+			if (i > stareOkno)
 			{
 				aktywnosc.Add(stareOkno);
 			}
@@ -794,7 +794,7 @@ public class Edytor : MonoBehaviour
 		}
 		if (edytowany)
 		{
-			if ((i == 0))
+			if (i == 0)
 			{
 				edytowany.gameObject.SetActive(true);
 			}
@@ -807,7 +807,7 @@ public class Edytor : MonoBehaviour
 	public virtual void Cofnij()
 	{
 		int ilosc = aktywnosc.Count;
-		if ((ilosc == 0))
+		if (ilosc == 0)
 		{
 			return;
 		}
@@ -834,7 +834,7 @@ public class Edytor : MonoBehaviour
 	{
 		string tekst = pole.text;
 		// Clears input with a minus sign, and in a field under "Czas" any number above 24.
-		if ((tekst.Contains("-") || (tekst.Length > 0) && (pole.transform.parent.name == "Czas") && (Int32.Parse(tekst) > 24)))
+		if (tekst.Contains("-") || (tekst.Length > 0) && (pole.transform.parent.name == "Czas") && (Int32.Parse(tekst) > 24))
 		{
 			pole.text = string.Empty;
 		}
@@ -848,7 +848,7 @@ public class Edytor : MonoBehaviour
 	{
 		// Save with id 2 (after choosing a car) requires both start and finish. Other ids save
 		// without checking; id 1 stays in the editor, any other id loads scene id.
-		if ((id == 2))
+		if (id == 2)
 		{
 			string[] wyrazy = new string []{"start", "finish"};
 			for (int i = 0; i < 2; i++)
@@ -940,19 +940,19 @@ public class Edytor : MonoBehaviour
 		string[] opis = new string[]{informacjeUkryte[0].text, informacjeUkryte[1].text, informacjeUkryte[2].text};
 		for (int i = 0; i < 3; i++)
 		{
-			if ((informacje[i].text.Length > 0))
+			if (informacje[i].text.Length > 0)
 			{
 				opis[i] = informacje[i].text;
 			}
 		}
 		zapis.Write(opis[0] + ";" + opis[1] + ";" + opis[2] + ";" + min.x + ";" + min.y + ";" + max.x + ";" + max.y + ";" + auto + ";" + wyslana);
 		// Extra result text from the loaded file is written back unchanged.
-		if ((wynikiTekst.Length > 0))
+		if (wynikiTekst.Length > 0)
 		{
 			zapis.Write("\n" + wynikiTekst);
 		}
 		zapis.Close();
-		if ((id != 1))
+		if (id != 1)
 		{
 			Komunikat("Loading");
 			MenuGlowne.LadowanieScena(id);
@@ -985,7 +985,7 @@ public class Edytor : MonoBehaviour
 		// Loaded start/finish pieces are registered so that duplicates are refused afterwards.
 		for (int x = 0; x < 2; x++)
 		{
-			if ((koniec[x]))
+			if (koniec[x])
 			{
 				ElementWspolne(koniec[x], false);
 			}
@@ -1005,7 +1005,7 @@ public class Edytor : MonoBehaviour
 		int nazwaINT;
 		string[] punkty = new string []{"start", "finish"};
 		string nazwa = obiekt.transform.GetChild(0).name;
-		if (((nazwa.Length == 1) && Int32.TryParse(nazwa, out nazwaINT)))
+		if ((nazwa.Length == 1) && Int32.TryParse(nazwa, out nazwaINT))
 		{
 			if (usun)
 			{
@@ -1020,11 +1020,11 @@ public class Edytor : MonoBehaviour
 			}
 			else
 			{
-				if ((nazwaINT == 2))
+				if (nazwaINT == 2)
 				{
 					for (int i = 0; i < 2; i++)
 					{
-						if ((punktyStartowe[i]))
+						if (punktyStartowe[i])
 						{
 							Komunikat("Can't be used with other * position".Replace("*", punkty[i]));
 							return false;
@@ -1035,7 +1035,7 @@ public class Edytor : MonoBehaviour
 				{
 					if ((nazwaINT == i) || (nazwaINT == 2))
 					{
-						if ((punktyStartowe[i]))
+						if (punktyStartowe[i])
 						{
 							Komunikat("It can be only one * position".Replace("*", punkty[i]));
 							return false;
@@ -1065,7 +1065,7 @@ public class Edytor : MonoBehaviour
 		{
 			int[] zmienne = TablicaINT(zawartosc[i]);
 			Vector3 tmpPozycja = new Vector3(zmienne[1], zmienne[2] * 0.025f, zmienne[3]);
-			if ((edytor))
+			if (edytor)
 			{
 				tmpPozycja *= tmpMnoznik;
 			}
@@ -1075,9 +1075,9 @@ public class Edytor : MonoBehaviour
 			// Only start/finish/marker pieces carry a sixth field. Values below 3 fill koniec; in
 			// the editor they fill it in file order, so more than two such pieces would overrun
 			// the two-slot array.
-			if ((zmienne.Length == 6))
+			if (zmienne.Length == 6)
 			{
-				if ((zmienne[5] < 3))
+				if (zmienne[5] < 3)
 				{
 					if (edytor)
 					{
@@ -1091,13 +1091,13 @@ public class Edytor : MonoBehaviour
 				}
 				else
 				{
-					if (!(edytor))
+					if (!edytor)
 					{
 						kontrol.Add(obiekt.transform);
 					}
 				}
 			}
-			if (!(edytor))
+			if (!edytor)
 			{
 				continue;
 			}

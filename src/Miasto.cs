@@ -31,11 +31,11 @@ public class Miasto : MonoBehaviour
                 Vector3 pozycja = element.position;
                 List<Transform> polaczone = new List<Transform>();
                 // Extents grow by 10% so pieces that merely touch this one still overlap.
-                Collider[] zetknieni = (Physics.OverlapBox(element.position, element.GetComponent<Renderer>().bounds.extents * 1.1f));
+                Collider[] zetknieni = Physics.OverlapBox(element.position, element.GetComponent<Renderer>().bounds.extents * 1.1f);
                 for (int i2 = 0; i2 < zetknieni.Length; i2++)
                 {
                     if (zetknieni[i2].transform == element) continue;
-                    if (zetknieni[i2].transform.name.Contains("Miasto") == false) continue;
+                    if (!zetknieni[i2].transform.name.Contains("Miasto")) continue;
                     Vector3 punktSpr = pozycja;
                     transformSiatki.LookAt(zetknieni[i2].transform.position);
                     RaycastHit raycastHit = new RaycastHit();
@@ -44,7 +44,7 @@ public class Miasto : MonoBehaviour
                     while (true)
                     {
                         Physics.Raycast(punktSpr, transformSiatki.forward, out raycastHit);
-                        if (raycastHit.transform == false) break;
+                        if (!raycastHit.transform) break;
                         if (Sprawdzanie(raycastHit.transform.name)) break;
                         punktSpr = raycastHit.transform.position;
                     }
@@ -59,7 +59,6 @@ public class Miasto : MonoBehaviour
     public virtual bool Sprawdzanie(string nazwa)
     {
         // Case-sensitive substring match; any one of the three names counts.
-        if ((nazwa.Contains("Skrzyzowanie") != true) && (nazwa.Contains("Zakret") != true) && (nazwa.Contains("Rondo") != true)) return false;
-        return true;
+        return nazwa.Contains("Skrzyzowanie") || nazwa.Contains("Zakret") || nazwa.Contains("Rondo");
     }
 }
